@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Title overlay: starts at half alpha, fades to clear over 2.5 s, waits delayTime, then fades back
+/// to half and loads loadLevel. Jump, click or space skips straight to the fade back.
+/// </summary>
+[Serializable]
+public class deerGodFader : MonoBehaviour
+{
+	public float delayTime;
+
+	public string loadLevel;
+
+	private bool fadeIn;
+
+	private bool fadeOut;
+
+	public deerGodFader()
+	{
+		delayTime = 2f;
+		loadLevel = "mainLevel";
+		fadeIn = true;
+	}
+
+	public virtual void Start()
+	{
+		// Resets time scale so the fades, which use Time.deltaTime, still run after a paused
+		// scene.
+		Time.timeScale = 1f;
+		float num = 0.5f;
+		Color color = guiTexture.color;
+		float num2 = color.a = num;
+		Color color2 = guiTexture.color = color;
+	}
+
+	public virtual void Update()
+	{
+		if (fadeIn)
+		{
+			// Alpha falls 0.2 per second, so from 0.5 it reaches 0 in 2.5 seconds.
+			float num = guiTexture.color.a - Time.deltaTime / 5f;
+			Color color = guiTexture.color;
+			float num2 = color.a = num;
+			Color color2 = guiTexture.color = color;
+			if (!(guiTexture.color.a > 0f))
+			{
+				fadeIn = false;
+				StartCoroutine_Auto(doFadeOut());
+			}
+		}
+		if (fadeOut)
+		{
+			float num3 = guiTexture.color.a + Time.deltaTime / 5f;
+			Color color3 = guiTexture.color;
+			float num4 = color3.a = num3;
+			Color color4 = guiTexture.color = color3;
+			if (!(guiTexture.color.a < 0.5f))
+			{
+				fadeOut = false;
+				// An empty loadLevel keeps the overlay on screen and never loads.
+				if (loadLevel != string.Empty)
+				{
+					Application.LoadLevel(loadLevel);
+				}
+			}
+		}
+		if (((Input.GetButtonDown("p1jump") || Input.GetMouseButtonDown(0)) || Input.GetKeyDown("space")) && loadLevel != string.Empty)
+		{
+			fadeIn = false;
+			fadeOut = true;
+		}
+	}
+
+	public virtual IEnumerator doFadeOut()
+	{
+		yield return new WaitForSeconds(delayTime);
+		if (loadLevel != string.Empty)
+		{
+			fadeOut = true;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class musicManager : MonoBehaviour
+{
+    public AudioClip[] songs;
+    public float startDelay;
+    public float songDelay;
+    private float counter;
+    private float songLength;
+    private bool canPlay;
+    private AudioClip currentSong;
+
+    public musicManager()
+    {
+        startDelay = (float)8;
+        songDelay = (float)8;
+    }
+
+    /// <summary>
+    /// The first song starts only after startDelay seconds.
+    /// </summary>
+    public virtual IEnumerator Start()
+    {
+        yield return new WaitForSeconds(startDelay);
+        playNewSong();
+    }
+
+    public virtual void Update()
+    {
+        float deltaTime;
+        // Unscaled time keeps the music timer running when timeScale is 0, for example while
+        // paused.
+        deltaTime = Time.unscaledDeltaTime;
+        counter += deltaTime;
+        // canPlay blocks any switch before the first song starts. songLength includes the gap, so
+        // a 180 s clip with the default delay waits 188 s.
+        if ((counter > songLength && canPlay))
+        {
+            canPlay = false;
+            playNewSong();
+        }
+    }
+
+    public virtual void playNewSong()
+    {
+        int num;
+        num = UnityEngine.Random.Range(0, ((Array)songs).Length);
+        // Redraws by recursion until a different song comes up, unless there is only one song. An
+        // empty array makes the index access throw.
+        if (songs[num] != currentSong || songs.Length == 1)
+        {
+            print(RuntimeServices.op_Addition("Song Chosen: ", songs[num].name));
+            counter = (float)0;
+            currentSong = songs[num];
+            songLength = currentSong.length+songDelay;
+            canPlay = true;
+            audio.clip = currentSong;
+            audio.Play();
+        }
+        else
+        {
+            print("Same song repeated, trying again.");
+            playNewSong();
+        }
+    }
+    
+    public virtual void Main()
+    {
+    }
+}

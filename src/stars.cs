@@ -1,0 +1,43 @@
+using UnityEngine;
+
+[System.Serializable]
+public class stars : MonoBehaviour
+{
+
+	public float speed = 32;
+	private bool doingDay;
+	private bool doingNight;
+	public stars()
+	{
+	}
+
+	public virtual void  Start (){
+	}
+	
+	public virtual void  Update (){
+		if (doingDay)
+			if (renderer.material.color.a > 0) {
+				var a = renderer.material.color.a - Time.deltaTime / speed;
+				var alpha = renderer.material.color;
+				alpha.a = a;
+				renderer.material.color = alpha;
+			}
+		if (doingNight)
+			if (renderer.material.color.a < 0.5f) {
+				var a = renderer.material.color.a + Time.deltaTime / speed;
+				var alpha = renderer.material.color;
+				alpha.a = a;
+				renderer.material.color = alpha;
+			}
+	}
+	
+	public virtual void  doNight (){
+		doingNight = true;
+		doingDay = false;
+	}
+	
+	public virtual void  doDay (){
+		doingDay = true;
+		doingNight = false;
+	}
+}
