@@ -135,6 +135,14 @@ public class babyAnimator : MonoBehaviour
 	}
 
 
+	/// <summary>
+	/// A second jump in the air starts the jump frames again from the first.
+	/// </summary>
+	public virtual void resetJump (){
+		jumpCounter = 0;
+		fallCounter = 0;
+	}
+
 	public virtual IEnumerator eatAnimation (){
 		canAnimate = false;
 		

@@ -75,6 +75,16 @@ public class deerGodFader : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The menu hands the level to load: the overlay fades back to half, then loads it.
+	/// </summary>
+	public virtual void fadeToLoad(string level)
+	{
+		loadLevel = level;
+		fadeIn = false;
+		fadeOut = true;
+	}
+
 	public virtual IEnumerator doFadeOut()
 	{
 		yield return new WaitForSeconds(delayTime);

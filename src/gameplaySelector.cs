@@ -3,6 +3,7 @@ using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 /// <summary>
 /// Six-slot power bar. Tracks the chosen slot (1 to 6), sends power use to the player and slides

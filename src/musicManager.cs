@@ -68,6 +68,20 @@ public class musicManager : MonoBehaviour
         }
     }
     
+    /// <summary>
+    /// On the player's death the music fades out over two seconds, and no next song follows.
+    /// </summary>
+    public virtual IEnumerator musicFade()
+    {
+        canPlay = false;
+        while (audio.volume > 0)
+        {
+            audio.volume -= Time.unscaledDeltaTime / 2;
+            yield return null;
+        }
+        audio.Stop();
+    }
+
     public virtual void Main()
     {
     }
