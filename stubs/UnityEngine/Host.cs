@@ -139,6 +139,7 @@ namespace UnityEngine
 		// Instantiate: copies the hierarchy and the public fields, pointing references inside it at the copies.
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
+			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CloneTree(source, null, map);
