@@ -386,9 +386,9 @@ public class mainTerrain : MonoBehaviour
 						{
 							// darkRatio is the chance that a light statue is tried, since a roll
 							// above it goes to the dark branch. Example: dark 3, light 1 gives
-							// 0.75, so the dark branch is taken 25% of the time. Both karmas at 0
+							// 0.25, so the dark branch is taken 75% of the time. Both karmas at 0
 							// would give NaN, and the equality check below catches this case.
-							darkRatio = darkKarma / (darkKarma + lightKarma);
+							darkRatio = lightKarma / (darkKarma + lightKarma);
 							if (darkKarma == 0f && lightKarma != 0f)
 							{
 								darkRatio = 1f;
@@ -426,7 +426,7 @@ public class mainTerrain : MonoBehaviour
 						}
 						else
 						{
-							if (darkKarma < powerLimit)
+							if (darkPowerRank < powerLimit)
 							{
 								statueBlock = checkForDarkPower(darkPowerRank);
 								if (statueBlock != null)
@@ -436,7 +436,7 @@ public class mainTerrain : MonoBehaviour
 									canSpawnStatue = false;
 								}
 							}
-							if (lightKarma < powerLimit)
+							if (lightPowerRank < powerLimit)
 							{
 								statueBlock = checkForLightPower(lightPowerRank);
 								if (statueBlock != null)

@@ -329,7 +329,8 @@ public class menuManager : MonoBehaviour
     		print("file not found");
     		XmlDocument xmlDoc = new XmlDocument();
 			
-    		xmlDoc.Save(Application.persistentDataPath + "/SaveData.xml");
+    		// An empty document has no root element, which XmlDocument.Save refuses; its empty text is written.
+    		File.WriteAllText(Application.persistentDataPath + "/SaveData.xml", xmlDoc.OuterXml);
     	}
     	else
     		print("file found");

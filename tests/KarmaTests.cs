@@ -23,4 +23,51 @@ public class KarmaTests : Game
 		Assert.Equal(0.001325f * 80, karma.lightBar.transform.localScale.x, 5);
 		Assert.Equal(-0.015f - 0.001325f * 10, karma.darkBar.transform.localPosition.x, 5);
 	}
+
+	[Fact]
+	public void DarkKarmaTakesFromLightEitherSnapsAt100AndTitlesFollow()
+	{
+		PlayerPrefs.SetFloat("darkKarma", 30);
+		PlayerPrefs.SetFloat("lightKarma", 50);
+		GameObject gui = Make("GUI");
+		karmaManager karma = Add<karmaManager>(gui);
+		karma.darkBar = Add<GUITexture>(Make("darkBar", gui));
+		karma.lightBar = Add<GUITexture>(Make("lightBar", gui));
+		karma.alignmentStatus = Add<GUIText>(Make("alignment", gui));
+		Host.Frame();
+		Assert.Equal("Benevolent", karma.alignmentStatus.text);
+
+		gui.BroadcastMessage("addDarkKarma", 40f);
+		Assert.Equal(30f, PlayerPrefs.GetFloat("lightKarma"));
+		Assert.Equal("Corrupt", karma.alignmentStatus.text);
+		gui.BroadcastMessage("addDarkKarma", 25f);
+		Assert.Equal("Evil", karma.alignmentStatus.text);
+		gui.BroadcastMessage("addDarkKarma", 50f);
+		Assert.Equal(100f, PlayerPrefs.GetFloat("darkKarma"));
+		Assert.Equal(0f, PlayerPrefs.GetFloat("lightKarma"));
+		gui.BroadcastMessage("addLightKarma", 105f);
+		Assert.Equal(0f, PlayerPrefs.GetFloat("darkKarma"));
+		Assert.Equal(0.1325f, karma.lightBar.transform.localScale.x, 5);
+		Assert.Equal(0f, karma.darkBar.transform.localScale.x);
+		gui.BroadcastMessage("addDarkKarma", 5f);
+		Assert.Equal("Godly", karma.alignmentStatus.text);
+		gui.BroadcastMessage("addDarkKarma", 48f);
+		Assert.Equal("Deviant", karma.alignmentStatus.text);
+	}
+
+	[Fact]
+	public void KarmaMessageFloatsSixteenAboveTheFloaters()
+	{
+		GameObject floater = Make("karmaFloater");
+		Add<DeathHudTests.Probe>(Make("text", floater));
+		Host.AddResource("karmaFloater", Host.Prefab(floater));
+		Make("001 - Floaters", null, 10, 5);
+		GameObject player = Make("Player");
+		Add<playerKarmaScript>(player);
+		player.SendMessage("displayKarmaMessage", "Light +5");
+
+		GameObject shown = GameObject.Find("001 - Floaters/karmaFloater(Clone)");
+		Assert.Equal(new Vector3(10, 21, 0), shown.transform.position);
+		Assert.Equal(new object[] { "Light +5" }, shown.transform.Find("text").GetComponent<DeathHudTests.Probe>().got);
+	}
 }

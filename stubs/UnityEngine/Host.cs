@@ -185,6 +185,17 @@ namespace UnityEngine
 			if (from is Behaviour) ((Behaviour)to).enabled = ((Behaviour)from).enabled;
 		}
 
+		// As Unity's serializer does, a script's unset public strings read "" and its arrays are empty.
+		internal static void InitSerialized(Component c)
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (f.IsInitOnly || f.GetValue(c) != null) continue;
+				if (f.FieldType == typeof(string)) f.SetValue(c, "");
+				else if (f.FieldType.IsArray) f.SetValue(c, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			}
+		}
+
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
 			Object obj = value as Object;
@@ -264,7 +275,7 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				if (c.waitingFor != null && !c.waitingFor.done) continue;
-				if (Time.time < c.resumeAt) continue;
+				if (Time.time < c.resumeAt || c.steppedFrame == Time.frameCount) continue;
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -272,7 +283,7 @@ namespace UnityEngine
 
 		static void Step(Coroutine c)
 		{
-			c.waitingFor = null; c.resumeAt = 0;
+			c.waitingFor = null; c.resumeAt = 0; c.steppedFrame = Time.frameCount;
 			while (c.routine.Count > 0)
 			{
 				IEnumerator top = c.routine.Peek();

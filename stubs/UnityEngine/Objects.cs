@@ -65,7 +65,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type);
 			c.owner = this;
 			components.Add(c);
-			if (c is MonoBehaviour) Host.needAwake.Add((MonoBehaviour)c);
+			if (c is MonoBehaviour) { Host.needAwake.Add((MonoBehaviour)c); Host.InitSerialized(c); }
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -176,6 +176,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> routine = new Stack<IEnumerator>();
 		internal float resumeAt;
+		internal int steppedFrame;
 		internal Coroutine waitingFor;
 		internal bool done;
 	}

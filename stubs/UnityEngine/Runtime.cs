@@ -112,7 +112,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string persistentDataPath { get { return Host.persistentDataPath; } }
+		public static string persistentDataPath { get { Directory.CreateDirectory(Host.persistentDataPath); return Host.persistentDataPath; } }
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
 		public static int targetFrameRate = -1;
