@@ -31,7 +31,7 @@ public class iceandfireball : MonoBehaviour
 	public virtual void Update (){
 		// Releasing the power button stops the charge even if it never reached full size, so a
 		// small projectile can fly.
-		if(Input.GetKeyUp("left shift") && charging || Input.GetButtonUp("p1power")){
+		if((Input.GetKeyUp("left shift") || Input.GetButtonUp("p1power")) && charging){
 			charging = false;
 			setBlast();
 		}
