@@ -882,6 +882,7 @@ public class playerControls : MonoBehaviour
     public virtual void usedMoonflower()
     {
         this.isInvisible = true;
+        this.invisibleCounter = 0;
     }
     
     public virtual void Main()
