@@ -29,6 +29,16 @@ public abstract class Game : IDisposable
 		return go;
 	}
 
+	// A block prefab with a probe: Start Point 5 left of its origin, End Point 5 right and 1 up.
+	protected static GameObject Block<TProbe>(string name) where TProbe : Component
+	{
+		GameObject b = Make(name);
+		Make("Start Point", b, -5);
+		Make("End Point", b, 5, 1);
+		Add<TProbe>(b);
+		return Host.Prefab(b);
+	}
+
 	protected static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
 	protected static void Press(string button) { Input.SetButton(button, true); Host.Frame(); Input.SetButton(button, false); Host.Frame(); }

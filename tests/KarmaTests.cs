@@ -3,8 +3,8 @@ using Xunit;
 
 public class KarmaTests : Game
 {
-	[Fact]
-	public void KarmaMessagesShareTheBudgetAndSetTitleAndBars()
+	// The karma manager on "GUI" with its two bars and title, started.
+	static karmaManager Karma()
 	{
 		GameObject gui = Make("GUI");
 		karmaManager karma = Add<karmaManager>(gui);
@@ -12,6 +12,14 @@ public class KarmaTests : Game
 		karma.lightBar = Add<GUITexture>(Make("lightBar", gui));
 		karma.alignmentStatus = Add<GUIText>(Make("alignment", gui));
 		Host.Frame();
+		return karma;
+	}
+
+	[Fact]
+	public void KarmaMessagesShareTheBudgetAndSetTitleAndBars()
+	{
+		karmaManager karma = Karma();
+		GameObject gui = karma.gameObject;
 		Assert.Equal("Neutral", karma.alignmentStatus.text);
 
 		gui.BroadcastMessage("addDarkKarma", 40f);
@@ -29,12 +37,8 @@ public class KarmaTests : Game
 	{
 		PlayerPrefs.SetFloat("darkKarma", 30);
 		PlayerPrefs.SetFloat("lightKarma", 50);
-		GameObject gui = Make("GUI");
-		karmaManager karma = Add<karmaManager>(gui);
-		karma.darkBar = Add<GUITexture>(Make("darkBar", gui));
-		karma.lightBar = Add<GUITexture>(Make("lightBar", gui));
-		karma.alignmentStatus = Add<GUIText>(Make("alignment", gui));
-		Host.Frame();
+		karmaManager karma = Karma();
+		GameObject gui = karma.gameObject;
 		Assert.Equal("Benevolent", karma.alignmentStatus.text);
 
 		gui.BroadcastMessage("addDarkKarma", 40f);

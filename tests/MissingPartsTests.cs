@@ -15,14 +15,6 @@ public class MissingPartsTests : Game
 		void stoppedTalking() { got += "stopped "; }
 	}
 
-	static GameObject Block(string name)
-	{
-		GameObject b = Make(name);
-		Make("Start Point", b, -5);
-		Make("End Point", b, 5, 1);
-		Add<Probe>(b);
-		return Host.Prefab(b);
-	}
 
 	static mainTerrain BuildTerrain()
 	{
@@ -30,7 +22,7 @@ public class MissingPartsTests : Game
 		mainTerrain t = Add<mainTerrain>(go);
 		t.xmlScript = Add<xmlManager>(go);
 		t.terrain = go;
-		t.orchardTerrain = new[] { "save-large01", "uncommon-large01", "common-large02" }.Select(n => Block("orchard-" + n)).ToArray();
+		t.orchardTerrain = new[] { "save-large01", "uncommon-large01", "common-large02" }.Select(n => Block<Probe>("orchard-" + n)).ToArray();
 		t.cliffTerrain = t.swampTerrain = t.snowTerrain = t.caveTerrain = t.desertTerrain = new GameObject[0];
 		return t;
 	}

@@ -14,15 +14,6 @@ public class WorldTests : Game
 		void getScale(int type) { got += "getScale " + type + ";"; }
 	}
 
-	// A block prefab: Start Point 5 left of its origin, End Point 5 right and 1 up.
-	static GameObject Block(string name)
-	{
-		GameObject b = Make(name);
-		Make("Start Point", b, -5);
-		Make("End Point", b, 5, 1);
-		Add<Probe>(b);
-		return Host.Prefab(b);
-	}
 
 	// A started terrain; each block goes to the biome its name (or "biome/" before it) begins with.
 	static mainTerrain Terrain(params string[] blocks)
@@ -31,7 +22,7 @@ public class WorldTests : Game
 		mainTerrain t = Add<mainTerrain>(go);
 		t.terrain = go;
 		foreach (string biome in new[] { "orchard", "cliff", "swamp", "snow", "cave", "desert" })
-			typeof(mainTerrain).GetField(biome + "Terrain").SetValue(t, blocks.Where(b => b.StartsWith(biome)).Select(b => Block(b.Substring(b.IndexOf('/') + 1))).ToArray());
+			typeof(mainTerrain).GetField(biome + "Terrain").SetValue(t, blocks.Where(b => b.StartsWith(biome)).Select(b => Block<Probe>(b.Substring(b.IndexOf('/') + 1))).ToArray());
 		Host.Frame();
 		return t;
 	}

@@ -38,13 +38,12 @@ namespace UnityEngine
 			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
 			levels.Clear(); resources.Clear(); Log.Clear(); Errors.Clear();
 			pendingLevel = null; mouseOver = null; quitRequested = false; LevelLoaded = null;
-			Application.loadedLevelName = ""; Application.loadedLevel = -1;
+			Application.loadedLevelName = "";
 			Time.Reset(); Input.Reset(); Physics.Reset(); PlayerPrefs.Reload();
 			Screen.showCursor = true;
-			Seed(0);
+			Random.source = new System.Random(0);
 		}
 
-		public static void Seed(int seed) { Random.source = new System.Random(seed); }
 		public static void AddLevel(string name, Action build) { levels.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static void AddResource(string name, Object asset) { resources[name] = asset; }
 
@@ -68,7 +67,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToList()) Kill(go);
 			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
 			Physics.Reset(); mouseOver = null;
-			Application.loadedLevelName = name; Application.loadedLevel = index;
+			Application.loadedLevelName = name;
 			levels[index].Value();
 			AwakePending();
 			if (LevelLoaded != null) LevelLoaded(name);
@@ -85,12 +84,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours().Where(b => !b.started && b.enabled).ToList())
 			{
 				b.started = true;
-				Invoke(b, "Start", NoValue, true);
+				Invoke(b, "Start", NoValue);
 			}
 			Physics.Step(Time.deltaTime);
 			MouseEvents();
 			foreach (MonoBehaviour b in Behaviours().Where(b => b.started && b.enabled).ToList())
-				if (!b.destroyed && b.gameObject.activeInHierarchy && b.enabled) Invoke(b, "Update", NoValue, true);
+				if (!b.destroyed && b.gameObject.activeInHierarchy && b.enabled) Invoke(b, "Update", NoValue);
 			RunCoroutines();
 			foreach (var d in delayedDestroys.Where(d => d.Key <= Time.time).ToList()) { delayedDestroys.Remove(d); destroyQueue.Add(d.Value); }
 			foreach (Object o in destroyQueue.ToList()) Kill(o);
@@ -111,7 +110,7 @@ namespace UnityEngine
 				if (b.destroyed || !b.gameObject.activeInHierarchy || b.awoken) continue;
 				b.awoken = true;
 				needAwake.Remove(b);
-				Invoke(b, "Awake", NoValue, true);
+				Invoke(b, "Awake", NoValue);
 			}
 		}
 
@@ -156,7 +155,7 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			map[source] = copy;
-			copy.tag = source.tag; copy.layer = source.layer; copy.selfActive = source.selfActive;
+			copy.tag = source.tag; copy.selfActive = source.selfActive;
 			Transform st = source.transform, ct = copy.transform;
 			map[st] = ct;
 			if (parent != null) { parent.children.Add(ct); SetParentField(ct, parent); }
@@ -215,7 +214,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
-					if (!b.destroyed) received |= Invoke(b, method, value, false);
+					if (!b.destroyed) received |= Invoke(b, method, value);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				LogError("SendMessage " + method + " has no receiver!");
@@ -232,7 +231,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static bool Invoke(MonoBehaviour b, string name, object value, bool engineCall)
+		internal static bool Invoke(MonoBehaviour b, string name, object value)
 		{
 			bool withValue = value != NoValue;
 			MethodInfo m = FindMethod(b.GetType(), name, withValue);

@@ -34,7 +34,7 @@ namespace UnityEngine
 		}
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.clear; }
+		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : new Color(0, 0, 0, 0); }
 		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
 		public Vector2 GetTextureOffset(string property) { Vector2 v; return offsets.TryGetValue(property, out v) ? v : new Vector2(0, 0); }
 		public void SetTextureScale(string property, Vector2 scale) { scales[property] = scale; }
@@ -96,7 +96,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	// An orthographic camera looking down z; orthographicSize is half the view's height in units.

@@ -59,7 +59,6 @@ namespace UnityEngine
 			{
 				hit.controller = this;
 				hit.moveDirection = motion.normalized;
-				hit.moveLength = motion.magnitude;
 				SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
 			}
 			return collisionFlags;
@@ -71,7 +70,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1;
 	}
 
 	public struct RaycastHit
@@ -88,7 +86,6 @@ namespace UnityEngine
 		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point, normal, moveDirection;
-		public float moveLength;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
@@ -160,7 +157,7 @@ namespace UnityEngine
 				Collider own = body.collider;
 				if (own == null || own.isTrigger) { body.transform.position = body.transform.position + body.velocity * dt; continue; }
 				List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
-				CollisionFlags flags = Sweep(own, body.velocity * dt, hits);
+				Sweep(own, body.velocity * dt, hits);
 				foreach (ControllerColliderHit hit in hits)
 				{
 					if (hit.normal.x != 0) body.velocity.x = 0;

@@ -50,10 +50,8 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return frameHeld.Contains("button:" + name); }
 		public static bool GetButtonDown(string name) { return Down("button:" + name); }
 		public static bool GetButtonUp(string name) { return Up("button:" + name); }
-		public static bool GetKey(string name) { return frameHeld.Contains("key:" + name); }
 		public static bool GetKeyDown(string name) { return Down("key:" + name); }
 		public static bool GetKeyUp(string name) { return Up("key:" + name); }
-		public static bool GetMouseButton(int button) { return frameHeld.Contains("mouse:" + button); }
 		public static bool GetMouseButtonDown(int button) { return Down("mouse:" + button); }
 		public static bool GetMouseButtonUp(int button) { return Up("mouse:" + button); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
@@ -100,13 +98,9 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int fallback) { return Get(key, fallback); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float fallback) { return Get(key, fallback); }
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string fallback) { return Get(key, fallback); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
@@ -114,7 +108,6 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.persistentDataPath); return Host.persistentDataPath; } }
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static int targetFrameRate = -1;
 		// The level is loaded at the end of the frame.
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
@@ -147,7 +140,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Host.LogError(message == null ? "Null" : message.ToString()); }
 	}
 }
