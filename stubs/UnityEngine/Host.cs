@@ -35,11 +35,11 @@ namespace UnityEngine
 		// Forgets the scene, levels, time, input and log; prefs are read again from persistentDataPath.
 		public static void Reset()
 		{
-			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
+			ClearScene();
 			levels.Clear(); resources.Clear(); Log.Clear(); Errors.Clear();
-			pendingLevel = null; mouseOver = null; quitRequested = false; LevelLoaded = null;
+			pendingLevel = null; quitRequested = false; LevelLoaded = null;
 			Application.loadedLevelName = "";
-			Time.Reset(); Input.Reset(); Physics.Reset(); PlayerPrefs.Reload();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
 			Screen.showCursor = true;
 			Random.source = new System.Random(0);
 		}
@@ -65,12 +65,16 @@ namespace UnityEngine
 			int index = levels.FindIndex(l => l.Key == name);
 			if (index < 0) { LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings."); return; }
 			foreach (GameObject go in objects.ToList()) Kill(go);
-			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
-			Physics.Reset(); mouseOver = null;
+			ClearScene();
 			Application.loadedLevelName = name;
 			levels[index].Value();
 			AwakePending();
 			if (LevelLoaded != null) LevelLoaded(name);
+		}
+		static void ClearScene()
+		{
+			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
+			Physics.Reset(); mouseOver = null;
 		}
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 		internal static string LevelName(int index) { return index >= 0 && index < levels.Count ? levels[index].Key : "#" + index; }
