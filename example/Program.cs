@@ -14,7 +14,8 @@
 //   <time> key <name> down|up        4 key escape down
 //   <time> axis <name> <value>       3.0 axis p1horizontal 1
 //   <time> mouse <x> <y> [down|up]   5 mouse 640 360 down   (pixels of 1280x720 from the bottom
-//                                    left; down/up is the left button, pressed where it moves to)
+//                                    left; down/up is the left button, pressed where it moves to;
+//                                    the move is the "mousex" axis for that frame)
 //   <time> send <object> <method> [arg]   20 send Terrain spawnNewBlock 3
 //                                    a message as a script outside this code would send it to the
 //                                    named object (arg: int, float or string); not game logic
@@ -54,6 +55,7 @@ static class Program
 		{
 			for (; next < input.Count && input[next].Key <= frame / 60f; next++) Feed(input[next].Value);
 			Host.Frame();
+			Input.SetAxis("mousex", 0); // the mouse axis is the motion of its frame alone
 		}
 
 		Console.WriteLine("== end at " + (frame / 60f).ToString("0.00") + " s" + (Host.quitRequested ? " (quit)" : "") + ", level " + Application.loadedLevelName);
@@ -83,7 +85,9 @@ static class Program
 		else if (p[1] == "axis") Input.SetAxis(p[2], float.Parse(p[3]));
 		else if (p[1] == "mouse")
 		{
-			Input.mousePosition = new Vector3(float.Parse(p[2]), float.Parse(p[3]), 0);
+			Vector3 to = new Vector3(float.Parse(p[2]), float.Parse(p[3]), 0);
+			Input.SetAxis("mousex", to.x - Input.mousePosition.x);
+			Input.mousePosition = to;
 			if (p.Length > 4) Input.SetMouseButton(0, down);
 		}
 		else if (p[1] == "send")
@@ -102,7 +106,9 @@ static class Program
 	// Level 0: the main menu, its options screen, the fader and the music.
 	static void MenuScene()
 	{
-		GameObject menu = Make("Menu"), options = Make("Options", null, .5f, .5f);
+		// The options screen is made first: it then reads input before the menu, so the release that
+		// opens it from the menu is not read again by it (Unity sets no order between the two).
+		GameObject options = Make("Options", null, .5f, .5f), menu = Make("Menu");
 		menuManager m = Add<menuManager>(menu);
 		m.title = Gui(Make("title", menu), .5f, .8f, .5f, .2f);
 		GameObject[] buttons = new GameObject[4];
@@ -171,8 +177,14 @@ static class Program
 		Add<teleportRaycast>(Make("teleportProbe", player)).teleportParticle = Host.Prefab(Particles("teleportParticle", null));
 		Add<Camera>(Make("Gameplay Camera", Make("001 - Camera"), 0, 0, -10));
 		// The three starting blocks stand in the scene (0, 37, 74), the first with its elder as
-		// mainTerrain.deleteGame's records name it; they come after the player, whom scripts in them look for.
-		for (int i = 0; i < 3; i++) ((GameObject)UnityEngine.Object.Instantiate(t.orchardTerrain[i], new Vector3(37 * i, 0, 0), Quaternion.identity)).transform.parent = terrain.transform;
+		// mainTerrain.deleteGame's records name it, with their ids 0-2; they come after the player, whom
+		// scripts in them look for.
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject start = (GameObject)UnityEngine.Object.Instantiate(t.orchardTerrain[i], new Vector3(37 * i, 0, 0), Quaternion.identity);
+			start.transform.parent = terrain.transform;
+			start.GetComponent<blockManager>().blockId = i;
+		}
 
 		GameObject gui = Make("GUI");
 		GameObject bars = Gui(Make("Bars", gui, .1f, .9f, 1), .05f, .08f).gameObject;
@@ -211,16 +223,18 @@ static class Program
 		Add<musicManager>(music).songs = new[] { Sound("song-a", 150), Sound("song-b", 170), Sound("song-c", 190) };
 	}
 
-	// A block asset: joined at its Start and End points, 37 long, standing on a ground box. The
+	// A block asset: joined at its Start and End points, 37 long, a ground box as its child, and its
+	// blockManager, which answers the block's id to a fawn or heart standing on that ground. The
 	// elder block holds the first elder, orchard-common-large01 a fawn (tagged Friendly, as playerHealth seeks).
 	static GameObject Block(string name)
 	{
 		GameObject b = Make(name);
 		Make("Start Point", b, .5f);
 		Make("End Point", b, 37.5f);
-		BoxCollider ground = Add<BoxCollider>(b);
+		BoxCollider ground = Add<BoxCollider>(Make("ground", b));
 		ground.center = new Vector3(19, -1, .5f);
 		ground.size = new Vector3(37, 2, 10);
+		Add<blockManager>(b);
 		if (name == "orchard-elder01") Elder(b);
 		if (name == "orchard-common-large01") Add<babyDeer>(Add<CharacterController>(Make("babyDeer", b, 10, 1.05f, .5f)).gameObject).gameObject.tag = "Friendly";
 		return Host.Prefab(b);

@@ -84,36 +84,36 @@ public class karmaManager : MonoBehaviour
 		float status = -(darkKarma) + lightKarma;
 		
 		//-100
-		if((status < -87.5f && status > -100))
+		if((status < -87.5f && status >= -100))
 			alignmentStatus.guiText.text = "Evil";
 		
 		
 		//-87.5
-		if((status < -75 && status > -87.5f))
+		if((status < -75 && status >= -87.5f))
 			alignmentStatus.guiText.text = "Ruthless";
 		
 		//-75 
-		if((status < -62.5f && status > -75))
+		if((status < -62.5f && status >= -75))
 			alignmentStatus.guiText.text = "Merciless";
 		
 		//-62.5
-		if((status < -50 && status > -62.5f))
+		if((status < -50 && status >= -62.5f))
 			alignmentStatus.guiText.text = "Malicious";
 		
 		//-50
-		if((status < -37.5f && status > -50))
+		if((status < -37.5f && status >= -50))
 			alignmentStatus.guiText.text = "Corrupt";
 		
 		//-37.5
-		if((status < -25 && status > -37.5f))
+		if((status < -25 && status >= -37.5f))
 			alignmentStatus.guiText.text = "Sinful";
 		
 		//-25
-		if((status < -12.5f && status > -25))
+		if((status < -12.5f && status >= -25))
 			alignmentStatus.guiText.text = "Immoral";
 		
 		//-12.5
-		if((status < 0 && status > -12.5f))
+		if((status < 0 && status >= -12.5f))
 			alignmentStatus.guiText.text = "Deviant";
 		
 		//neutral
@@ -121,35 +121,35 @@ public class karmaManager : MonoBehaviour
 			alignmentStatus.guiText.text = "Neutral";
 		
 		//12.5
-		if((status < 12.5f && status > 0))
+		if((status <= 12.5f && status > 0))
 			alignmentStatus.guiText.text = "Kind";
 		
 		//25
-		if((status < 25 && status > 12.5f))
+		if((status <= 25 && status > 12.5f))
 			alignmentStatus.guiText.text = "Benevolent";
 		
 		//37.5
-		if((status < 37.5f && status > 25))
+		if((status <= 37.5f && status > 25))
 			alignmentStatus.guiText.text = "Merciful";
 		
 		//50
-		if((status < 50 && status > 37.5f))
+		if((status <= 50 && status > 37.5f))
 			alignmentStatus.guiText.text = "Healer";
 		
 		//62.5
-		if((status < 62.5f && status > 50))
+		if((status <= 62.5f && status > 50))
 			alignmentStatus.guiText.text = "Spiritual";
 		
 		//75
-		if((status < 75 && status > 62.5f))
+		if((status <= 75 && status > 62.5f))
 			alignmentStatus.guiText.text = "Angelic";
 		
 		//87.5
-		if((status < 87.5f && status > 75))
+		if((status <= 87.5f && status > 75))
 			alignmentStatus.guiText.text = "Divine";
 		
 		//100
-		if((status < 100 && status > 87.5f))
+		if((status <= 100 && status > 87.5f))
 			alignmentStatus.guiText.text = "Godly";
 		
 		

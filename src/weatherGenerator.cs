@@ -43,6 +43,8 @@ public class weatherGenerator : MonoBehaviour
             PlayerPrefs.SetString("lastWeatherUsed", lastWeatherUsed);
         }
         target = GameObject.FindGameObjectWithTag("Player");
+        // Restores exactly one region flag from the saved name.
+        setSavedWeather();
         // About a one-in-three chance of weather right away; otherwise it arrives after a 2 to 3
         // minute wait.
         weatherChance = UnityEngine.Random.Range((float)0, 100f);
@@ -54,8 +56,6 @@ public class weatherGenerator : MonoBehaviour
         {
             StartCoroutine_Auto(startWeather());
         }
-        // Restores exactly one region flag from the saved name.
-        setSavedWeather();
     }
 
     public virtual void findPlayer()

@@ -5,7 +5,7 @@ using Xunit;
 
 public class DeathHudTests : Game
 {
-	// Stands in for the receivers outside this code: faders, the block script, the inventory, the floater text.
+	// Stands in for the receivers outside this code: faders, the inventory, the floater text.
 	public class Probe : MonoBehaviour
 	{
 		public List<object> got = new List<object>();
@@ -14,12 +14,11 @@ public class DeathHudTests : Game
 		void doDeleteFade() { got.Add("doDeleteFade"); }
 		void fadeIn() { got.Add("fadeIn"); }
 		void fadeOut() { got.Add("fadeOut"); }
-		void returnBabyId(GameObject baby) { got.Add(baby); }
 		void checkAssignType(Vector2 slot) { got.Add(slot); }
 		void updateKarmaText(string text) { got.Add(text); }
 	}
 
-	Probe block, fader, essence, got;
+	Probe fader, essence, got;
 	GameObject player;
 	playerHealth health;
 	AudioSource music;
@@ -40,13 +39,14 @@ public class DeathHudTests : Game
 		return hud;
 	}
 
-	// Ground block from x -50 to 50 (top y 0.5), spikes over x 0 to 14, the player standing at x 2.
+	// Ground block 5 from x -50 to 50 (top y 0.5), spikes over x 0 to 14, the player standing at x 2.
 	void Level()
 	{
 		PlayerPrefs.SetInt("health", 10);
 		PlayerPrefs.SetFloat("hunger", 10);
-		block = Add<Probe>(Make("Block"));
-		Add<BoxCollider>(Make("ground", block.gameObject)).size = new Vector3(100, 1, 10);
+		GameObject block = Make("Block");
+		Add<blockManager>(block).blockId = 5;
+		Add<BoxCollider>(Make("ground", block)).size = new Vector3(100, 1, 10);
 		GameObject spikes = Make("spikes", null, 7, 1);
 		spikes.tag = "spikes";
 		BoxCollider box = Add<BoxCollider>(spikes);
@@ -91,14 +91,17 @@ public class DeathHudTests : Game
 		GameObject heir = Fawn(40);
 		Die();
 
-		Assert.Equal(new object[] { heir }, block.got);
 		Assert.Equal(new object[] { "doFade" }, fader.got);
 		Assert.Equal("invisible", player.tag);
 		Assert.Contains(health.deathSound, player.audio.played);
 		Assert.Equal(0, PlayerPrefs.GetInt("deerType"));
 		Assert.Equal(0, PlayerPrefs.GetInt("experience"));
 		Assert.False(health.enabled);
-		Host.Run(2.1f);
+		// The heir, standing on block 5, saves it and its place for the respawn.
+		Host.Run(0.6f);
+		Assert.Equal(5, PlayerPrefs.GetInt("playerBlock"));
+		Assert.Equal(heir.transform.position.x, PlayerPrefs.GetFloat("playerX"));
+		Host.Run(1.5f);
 		Assert.True(music.volume <= 0);
 	}
 

@@ -57,6 +57,11 @@ public class KarmaTests : Game
 		Assert.Equal("Godly", karma.alignmentStatus.text);
 		gui.BroadcastMessage("addDarkKarma", 48f);
 		Assert.Equal("Deviant", karma.alignmentStatus.text);
+		// On a band's end: 25 is the top of Benevolent, -100 the bottom of Evil.
+		gui.BroadcastMessage("addLightKarma", 15.5f);
+		Assert.Equal("Benevolent", karma.alignmentStatus.text);
+		gui.BroadcastMessage("addDarkKarma", 62.5f);
+		Assert.Equal("Evil", karma.alignmentStatus.text);
 	}
 
 	[Fact]

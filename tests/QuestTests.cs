@@ -11,7 +11,6 @@ public class QuestTests : Game
 	public class Probe : MonoBehaviour
 	{
 		public List<string> got = new List<string>();
-		public int id = 7;
 		void N(string m) { got.Add(m); }
 		void checkForCommon(string item) { PlayerPrefs.SetInt(item, 1); }
 		void addPower() { N("addPower"); }
@@ -20,7 +19,6 @@ public class QuestTests : Game
 		void startAnimation() { N("startAnimation"); }
 		void doRunIn() { N("doRunIn"); }
 		void ping() { N("ping"); }
-		void returnId(GameObject asker) { asker.SendMessage("receiveId", id); }
 		void stoleFood() { N("stoleFood"); }
 		void OnDamage(int a) { N("OnDamage " + a); }
 		void gotHit(int a) { N("gotHit " + a); }
@@ -61,11 +59,11 @@ public class QuestTests : Game
 		return b;
 	}
 
-	// Ground with its top at y 0, under a block root that answers returnId with its id.
+	// Ground with its top at y 0, under the root of block 7 (or the id given).
 	static void Ground(int id = 7)
 	{
 		GameObject block = Make("block");
-		Add<Probe>(block).id = id;
+		Add<blockManager>(block).blockId = id;
 		Box(Make("ground", block, 0, -0.5f), 400, 1, false);
 	}
 

@@ -214,9 +214,10 @@ public class WorldTests : Game
 	[Fact]
 	public void WeatherTakesTheSavedRegionAndTheRegionThePlayerEnters()
 	{
+		// Seed 1 rolls weather at once: it plays in the saved region.
+		Random.seed = 1;
 		PlayerPrefs.SetString("lastWeatherUsed", "snow");
 		weatherGenerator w = Weather();
-		w.SendMessage("wentOutdoors");
 		Assert.Equal("snow", Playing(w));
 
 		GameObject zone = Make("zone", null, 10, 10);

@@ -171,6 +171,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		internal static System.Random source = new System.Random(0);
+		public static int seed { set { source = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
 	}
