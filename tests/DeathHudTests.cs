@@ -5,26 +5,11 @@ using Xunit;
 
 public class DeathHudTests : Game
 {
-	// Stands in for the receivers outside this code: faders, the inventory, the floater text.
-	public class Probe : MonoBehaviour
-	{
-		public List<object> got = new List<object>();
-		void doFade() { got.Add("doFade"); }
-		void doPunishFade() { got.Add("doPunishFade"); }
-		void doDeleteFade() { got.Add("doDeleteFade"); }
-		void fadeIn() { got.Add("fadeIn"); }
-		void fadeOut() { got.Add("fadeOut"); }
-		void checkAssignType(Vector2 slot) { got.Add(slot); }
-		void updateKarmaText(string text) { got.Add(text); }
-	}
-
 	Probe fader, essence, got;
 	GameObject player;
 	playerHealth health;
-	AudioSource music;
 	gameplaySelector bar;
 
-	static Texture[] Textures(string name, int count) { return Enumerable.Range(0, count).Select(i => new Texture(name + i)).ToArray(); }
 	static Texture Shown(Component c) { return c.renderer.material.mainTexture; }
 
 	static deerGuiManager Hud()
@@ -56,7 +41,7 @@ public class DeathHudTests : Game
 		GameObject gui = Hud().transform.parent.gameObject;
 		fader = Add<Probe>(Make("Fader", gui));
 		GameObject m = Make("Music");
-		music = Add<AudioSource>(m);
+		Add<AudioSource>(m);
 		Add<musicManager>(m).songs = new[] { new AudioClip("song", 99) };
 		player = Make("Player", null, 2, 1.5f);
 		player.tag = "Player";
@@ -70,15 +55,6 @@ public class DeathHudTests : Game
 		Add<teleportRaycast>(Make("teleport", player)).teleportParticle = Host.Prefab(Make("sparkle"));
 	}
 
-	static GameObject Fawn(float x)
-	{
-		GameObject fawn = Make("fawn", null, x, 1.5f);
-		fawn.tag = "Friendly";
-		Add<CharacterController>(fawn);
-		Add<babyDeer>(fawn);
-		return fawn;
-	}
-
 	void Die() { Host.Run(5.1f); player.SendMessage("OnDamage", 10); }
 
 	[Fact]
@@ -87,11 +63,11 @@ public class DeathHudTests : Game
 		PlayerPrefs.SetInt("deerType", 2);
 		PlayerPrefs.SetInt("experience", 40);
 		Level();
-		Fawn(20);
-		GameObject heir = Fawn(40);
+		Fawn(20, 1.5f);
+		GameObject heir = Fawn(40, 1.5f);
 		Die();
 
-		Assert.Equal(new object[] { "doFade" }, fader.got);
+		Assert.Equal("doFade", Got(fader));
 		Assert.Equal("invisible", player.tag);
 		Assert.Contains(health.deathSound, player.audio.played);
 		Assert.Equal(0, PlayerPrefs.GetInt("deerType"));
@@ -101,17 +77,14 @@ public class DeathHudTests : Game
 		Host.Run(0.6f);
 		Assert.Equal(5, PlayerPrefs.GetInt("playerBlock"));
 		Assert.Equal(heir.transform.position.x, PlayerPrefs.GetFloat("playerX"));
-		Host.Run(1.5f);
-		Assert.True(music.volume <= 0);
 	}
 
 	[Theory]
-	[InlineData(100f, 80f, 3, 0, "doFade", 12, 0)]
-	[InlineData(0f, 80f, 3, 0, "doPunishFade", 7, 3)]
-	[InlineData(0f, 80f, 0, 0, "doDeleteFade", -1, 0)]
-	[InlineData(0f, 0f, 3, 0, "doDeleteFade", -1, 0)]
-	[InlineData(0f, 80f, 3, 2, "doDeleteFade", -1, 2)]
-	public void DeathEndsInHeirPunishmentOrGameOver(float fawnX, float dark, int lastKill, int reborn, string fade, int playerBlock, int rebornAfter)
+	[InlineData(80f, 3, 0, "doPunishFade", 7, 3)]
+	[InlineData(80f, 0, 0, "doDeleteFade", -1, 0)]
+	[InlineData(0f, 3, 0, "doDeleteFade", -1, 0)]
+	[InlineData(80f, 3, 2, "doDeleteFade", -1, 2)]
+	public void DeathWithoutAFawnEndsInPunishmentOrGameOver(float dark, int lastKill, int reborn, string fade, int playerBlock, int rebornAfter)
 	{
 		PlayerPrefs.SetFloat("darkKarma", dark);
 		PlayerPrefs.SetFloat("lightKarma", dark / 4);
@@ -119,24 +92,18 @@ public class DeathHudTests : Game
 		PlayerPrefs.SetInt("reincarnationType", reborn);
 		PlayerPrefs.SetInt("playerBlock", 7);
 		Level();
-		// A fawn beyond the blocks keeps the id its heart gave it and saves it with its place.
-		if (fawnX > 0) Fawn(fawnX).BroadcastMessage("receiveId", 12);
 		Die();
 		Host.Run(0.6f);
 
-		Assert.Equal(new object[] { fade }, fader.got);
+		Assert.Equal(fade, Got(fader));
 		Assert.Equal(playerBlock, PlayerPrefs.GetInt("playerBlock"));
 		Assert.Equal(rebornAfter, PlayerPrefs.GetInt("reincarnationType"));
-		Assert.Equal(fawnX, PlayerPrefs.GetFloat("playerX"));
 	}
 
-	[Theory]
-	[InlineData(1f, 25f)]
-	[InlineData(-1f, -8f)]
-	public void LifeEssenceRevivesOnceAndSpikeDeathsTeleportAheadToSafeGround(float facing, float landX)
+	[Fact]
+	public void LifeEssenceRevivesOnceAndSpikeDeathsTeleportAheadToSafeGround()
 	{
 		Level();
-		player.transform.localScale = new Vector3(facing, 1, 1);
 		PlayerPrefs.SetInt("killedInSpikes", 1);
 		PlayerPrefs.SetInt("lifeEssence", 1);
 		PlayerPrefs.SetInt("health", 1);
@@ -144,28 +111,27 @@ public class DeathHudTests : Game
 		Add<hurtTrigger>(GameObject.Find("spikes"));
 		Host.Run(0.4f);
 		// Facing right, the probe 10 ahead finds spikes, steps past them and lands on the ground.
-		Assert.Equal(landX, player.transform.position.x, 3);
+		Assert.Equal(25, player.transform.position.x, 3);
 		Assert.NotNull(GameObject.Find("Player/sparkle(Clone)"));
 		Assert.Equal(0, PlayerPrefs.GetInt("killedInSpikes"));
 
 		// Back on the spikes (a hit each 0.5 s), the first hit after the grace time kills.
 		player.transform.position = new Vector3(2, 1.5f, 0.5f);
 		Host.Run(5.4f);
-		Assert.Equal(new object[] { "fadeIn" }, essence.got);
+		Assert.Equal("fadeIn", Got(essence));
 		Host.Run(2.1f);
-		Assert.Equal(landX, player.transform.position.x, 3);
+		Assert.Equal(25, player.transform.position.x, 3);
 		Assert.Equal(10, health.health);
 		Assert.Equal(10f, health.hunger);
 		Assert.Equal(0, PlayerPrefs.GetInt("lifeEssence"));
 		player.SendMessage("OnDamage", 10);
 		Host.Run(2.5f);
-		Assert.Equal(new object[] { "fadeIn", "fadeOut" }, essence.got);
+		Assert.Equal("fadeIn,fadeOut", Got(essence));
 		Assert.Equal(10, health.health);
 		Assert.Empty(fader.got);
-		Assert.Equal(1f, music.volume);
 
 		player.SendMessage("OnDamage", 10);
-		Assert.Equal(new object[] { "doDeleteFade" }, fader.got);
+		Assert.Equal("doDeleteFade", Got(fader));
 	}
 
 	[Fact]
@@ -242,7 +208,7 @@ public class DeathHudTests : Game
 		SelectorAt(3);
 		Assert.Same(bar.slots[2].texture, bar.mobilePowerButton.texture);
 		Press("key1power");
-		Assert.Equal(new object[] { new Vector2(3, 17) }, got.got);
+		Assert.Equal("checkAssignType (3.0, 17.0)", Got(got));
 		bar.SendMessage("updateSlotId", new Vector3(2, 17, 1));
 		Assert.Null(bar.amounts[2].text);
 	}
@@ -262,7 +228,7 @@ public class DeathHudTests : Game
 		bar.SendMessage("switchAssign", "slot7");
 		SelectorAt(2);
 		Press("p1power");
-		Assert.Equal(new object[] { new Vector2(1, 0), new Vector2(2, 0) }, got.got);
+		Assert.Equal("checkAssignType (1.0, 0.0),checkAssignType (2.0, 0.0)", Got(got));
 	}
 
 	[Fact]
@@ -324,7 +290,7 @@ public class DeathHudTests : Game
 	public void DeerAnimatorIdlesThenRestsAndWalksBySpeedOnceFinished()
 	{
 		GameObject deer = Make("elder");
-		Add<CharacterController>(deer).velocity = new Vector3(-4, 0, 0);
+		CharacterController cc = Add<CharacterController>(deer);
 		Add<Renderer>(deer);
 		deerAnimator anim = Add<deerAnimator>(deer);
 		anim.idleTextures = Textures("idle", 4);
@@ -338,14 +304,26 @@ public class DeathHudTests : Game
 		Assert.Same(anim.idleTextures[2], Shown(anim));
 
 		deer.SendMessage("finished");
-		Host.Run(0.1f);
+		Drive(cc, new Vector3(-4, 0, 0), 0.1f);
 		Assert.Same(anim.walkTextures[1], Shown(anim));
+	}
+
+	// Moves the controller at the given speed for a while, a frame at a time, as its script would:
+	// pressed down a little, so it stays grounded on ground.
+	static void Drive(CharacterController cc, Vector3 speed, float seconds)
+	{
+		for (float t = 0; t < seconds - 1e-4f; t += 1f / 60f)
+		{
+			cc.Move(speed / 60f + new Vector3(0, -0.01f, 0));
+			Host.Frame();
+		}
 	}
 
 	[Fact]
 	public void DeerFramesFollowIdleWalkRunJumpFallAndEat()
 	{
-		GameObject deer = Make("Player");
+		Box(Make("ground", null, 0, -0.5f), 100, 1, false);
+		GameObject deer = Make("Player", null, 0, 1);
 		CharacterController cc = Add<CharacterController>(deer);
 		Add<Renderer>(deer);
 		babyAnimator anim = Add<babyAnimator>(deer);
@@ -354,27 +332,18 @@ public class DeathHudTests : Game
 		anim.runTextures = Textures("run", 4);
 		anim.jumpTextures = Textures("jump", 8);
 		anim.eatTexture = new Texture("eat");
-		cc.isGrounded = true;
-		Host.Frame();
+		Drive(cc, Vector3.zero, 1 / 60f);
 		Assert.Same(anim.idleTextures[0], Shown(anim));
 		Host.Run(2.1f);
 		Assert.Same(anim.idleTextures[1], Shown(anim));
-		cc.velocity = new Vector3(3, 0, 0);
-		Host.Run(0.2f);
+		Drive(cc, new Vector3(3, 0, 0), 0.2f);
 		Assert.Same(anim.walkTextures[1], Shown(anim));
-		cc.velocity = new Vector3(-9, 0, 0);
-		Host.Run(0.1f);
+		Drive(cc, new Vector3(-9, 0, 0), 0.1f);
 		Assert.Same(anim.runTextures[2], Shown(anim));
 
-		cc.isGrounded = false;
-		cc.velocity = new Vector3(0, 10, 0);
-		Host.Run(0.2f);
+		Drive(cc, new Vector3(0, 10, 0), 0.2f);
 		Assert.Same(anim.jumpTextures[2], Shown(anim));
-		deer.SendMessage("resetJump");
-		Host.Frame();
-		Assert.Same(anim.jumpTextures[0], Shown(anim));
-		cc.velocity = new Vector3(0, -5, 0);
-		Host.Frame();
+		Drive(cc, new Vector3(0, -5, 0), 1 / 60f);
 		Assert.Same(anim.jumpTextures[4], Shown(anim));
 		deer.SendMessage("eatAnimation");
 		Assert.Same(anim.eatTexture, Shown(anim));

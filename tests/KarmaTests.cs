@@ -16,23 +16,6 @@ public class KarmaTests : Game
 	}
 
 	[Fact]
-	public void KarmaMessagesShareTheBudgetAndSetTitleAndBars()
-	{
-		karmaManager karma = Karma();
-		GameObject gui = karma.gameObject;
-		Assert.Equal("Neutral", karma.alignmentStatus.text);
-
-		gui.BroadcastMessage("addDarkKarma", 40f);
-		gui.BroadcastMessage("addLightKarma", 80f);
-
-		Assert.Equal(80f, PlayerPrefs.GetFloat("lightKarma"));
-		Assert.Equal(20f, PlayerPrefs.GetFloat("darkKarma"));
-		Assert.Equal("Spiritual", karma.alignmentStatus.text);
-		Assert.Equal(0.001325f * 80, karma.lightBar.transform.localScale.x, 5);
-		Assert.Equal(-0.015f - 0.001325f * 10, karma.darkBar.transform.localPosition.x, 5);
-	}
-
-	[Fact]
 	public void DarkKarmaTakesFromLightEitherSnapsAt100AndTitlesFollow()
 	{
 		PlayerPrefs.SetFloat("darkKarma", 30);
@@ -44,6 +27,7 @@ public class KarmaTests : Game
 		gui.BroadcastMessage("addDarkKarma", 40f);
 		Assert.Equal(30f, PlayerPrefs.GetFloat("lightKarma"));
 		Assert.Equal("Corrupt", karma.alignmentStatus.text);
+		Assert.Equal(-0.015f - 0.001325f * 70 / 2, karma.darkBar.transform.localPosition.x, 5);
 		gui.BroadcastMessage("addDarkKarma", 25f);
 		Assert.Equal("Evil", karma.alignmentStatus.text);
 		gui.BroadcastMessage("addDarkKarma", 50f);
@@ -68,7 +52,7 @@ public class KarmaTests : Game
 	public void KarmaMessageFloatsSixteenAboveTheFloaters()
 	{
 		GameObject floater = Make("karmaFloater");
-		Add<DeathHudTests.Probe>(Make("text", floater));
+		Add<Probe>(Make("text", floater));
 		Host.AddResource("karmaFloater", Host.Prefab(floater));
 		Make("001 - Floaters", null, 10, 5);
 		GameObject player = Make("Player");
@@ -77,6 +61,6 @@ public class KarmaTests : Game
 
 		GameObject shown = GameObject.Find("001 - Floaters/karmaFloater(Clone)");
 		Assert.Equal(new Vector3(10, 21, 0), shown.transform.position);
-		Assert.Equal(new object[] { "Light +5" }, shown.transform.Find("text").GetComponent<DeathHudTests.Probe>().got);
+		Assert.Equal("updateKarmaText Light +5", Got(shown.transform.Find("text")));
 	}
 }

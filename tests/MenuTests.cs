@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,20 +8,11 @@ using Xunit;
 
 public class MenuTests : Game
 {
-	// Probe on the camera: what the options send to the image effects and the volume.
-	class CamProbe : MonoBehaviour
-	{
-		public int effects;
-		public List<float> volumes = new List<float>();
-		void updateEffects() { effects++; }
-		void updateVolume(float v) { volumes.Add(v); }
-	}
-
 	static readonly Color Lit = new Color(.75f, .75f, .75f, .5f), Dim = new Color(.5f, .5f, .5f, .5f);
 	static readonly string[] Effects = { "shadow", "dof", "bloom", "sunshaft", "contrast", "vignette", "grain" };
 	menuManager mm;
 	optionsManager om;
-	CamProbe cam;
+	Probe cam;
 	deerGodFader fader;
 
 	// The menu scene: options screen, menu with title and four mouse buttons, the title fader, the camera.
@@ -38,7 +30,8 @@ public class MenuTests : Game
 		om.checkOn = new Texture("on");
 		om.checkOff = new Texture("off");
 		om.menu = menu;
-		cam = Add<CamProbe>(Make("cam"));
+		// The camera's probe: what the options send to the image effects and the volume.
+		cam = Add<Probe>(Make("cam"));
 		om.cam = cam.gameObject;
 
 		mm = Add<menuManager>(menu);
@@ -66,15 +59,11 @@ public class MenuTests : Game
 
 	GUITexture[] Boxes() { return new[] { om.shadowBox, om.dofBox, om.bloomBox, om.sunshaftsBox, om.contrastBox, om.vignetteBox, om.grainBox }; }
 
-	static void Point(Component b)
-	{
-		Input.mousePosition = new Vector3(b.transform.position.x * Screen.width, b.transform.position.y * Screen.height, 0);
-		Host.Frame();
-	}
-
 	static void Near(float want, float got) { Assert.InRange(got, want - .04f, want + .04f); }
 
-	static void Mouse(bool down) { Input.SetMouseButton(0, down); Host.Frame(); }
+	// What the options sent the camera: effect updates, and each volume.
+	int EffectUpdates() { return cam.got.Count(m => m == "updateEffects"); }
+	List<float> Volumes() { return cam.got.Where(m => m.StartsWith("updateVolume ")).Select(m => float.Parse(m.Substring(13), CultureInfo.InvariantCulture)).ToList(); }
 
 	static void OpenOptions() { Press("key1down"); Press("key1down"); Press("p1jump"); }
 
@@ -103,9 +92,7 @@ public class MenuTests : Game
 		Mouse(false);
 		Assert.True(mm.optionsButton.guiTexture.enabled);
 		Assert.Equal(new Color(.5f, .5f, .5f, 1), mm.optionsButton.guiTexture.color);
-		Point(mm.optionsButton.transform);
-		Mouse(true);
-		Mouse(false);
+		Click(mm.optionsButton.transform);
 		Assert.False(mm.newGameButton.guiTexture.enabled);
 		Assert.True(om.back.enabled && om.guiTexture.enabled);
 		Assert.Empty(Host.Errors);
@@ -145,9 +132,7 @@ public class MenuTests : Game
 		PlayerPrefs.SetInt("grainSet", 1);
 		PlayerPrefs.SetFloat("volumeSet", -.09f);
 		MenuScene();
-		Point(mm.newGameButton.transform);
-		Mouse(true);
-		Mouse(false);
+		Click(mm.newGameButton.transform);
 
 		Assert.Equal(new[] {
 			"<0><type>orchard-save-large01(Clone)</type><x>0</x><y>0</y><z>0</z></0>",
@@ -206,7 +191,7 @@ public class MenuTests : Game
 		Press("p1jump");
 		Assert.Same(om.checkOn, om.grainBox.texture);
 		Assert.Equal(0, PlayerPrefs.GetInt("grainSet"));
-		Assert.Equal(8, cam.effects);
+		Assert.Equal(8, EffectUpdates());
 
 		Press("key1down");
 		Assert.Equal(Color.white, om.volumeText.color);
@@ -214,7 +199,7 @@ public class MenuTests : Game
 		Press("key1left");
 		Assert.Equal(.18f, om.volumeSlider.transform.localPosition.x, 4);
 		Assert.Equal(.18f, PlayerPrefs.GetFloat("volumeSet"), 4);
-		Assert.Equal(.18f, Assert.Single(cam.volumes), 4);
+		Assert.Equal(.18f, Assert.Single(Volumes()), 4);
 
 		Point(om.back);
 		Mouse(true);
@@ -251,7 +236,7 @@ public class MenuTests : Game
 				Press("p1jump");
 				Assert.Equal(q < 2 ? 0 : 1, PlayerPrefs.GetInt("shadowSet"));
 				Assert.Same(q < 2 ? null : om.checkOff, boxes[0].texture);
-				Assert.Equal(1, cam.effects);
+				Assert.Equal(1, EffectUpdates());
 			}
 		}
 		finally { Host.qualityLevel = 3; }
@@ -275,12 +260,12 @@ public class MenuTests : Game
 		for (int i = 0; i < 8; i++) Press("key1right");
 		Assert.Equal(.225f, om.volumeSlider.transform.localPosition.x);
 		Assert.Equal(.225f, PlayerPrefs.GetFloat("volumeSet"));
-		int sent = cam.volumes.Count;
+		int sent = Volumes().Count;
 		Press("key1right");
-		Assert.Equal(sent, cam.volumes.Count);
+		Assert.Equal(sent, Volumes().Count);
 		for (int i = 0; i < 12; i++) Press("key1left");
-		Assert.Equal(-.225f, cam.volumes.Last());
-		Assert.Equal(0, cam.effects);
+		Assert.Equal(-.225f, Volumes().Last());
+		Assert.Equal(0, EffectUpdates());
 
 		Press("key1down");
 		Press("p1jump");

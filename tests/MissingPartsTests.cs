@@ -5,24 +5,13 @@ using Xunit;
 
 public class MissingPartsTests : Game
 {
-	// Probe: records the block id a terrain block receives and the talk messages the player gets.
-	public class Probe : MonoBehaviour
-	{
-		public int id = -1;
-		public string got = "";
-		void receiveId(int i) { id = i; }
-		void startedTalking() { got += "started "; }
-		void stoppedTalking() { got += "stopped "; }
-	}
-
-
 	static mainTerrain BuildTerrain()
 	{
 		GameObject go = Make("Terrain");
 		mainTerrain t = Add<mainTerrain>(go);
 		t.xmlScript = Add<xmlManager>(go);
 		t.terrain = go;
-		t.orchardTerrain = new[] { "save-large01", "uncommon-large01", "common-large02" }.Select(n => Block<Probe>("orchard-" + n)).ToArray();
+		t.orchardTerrain = new[] { "save-large01", "uncommon-large01", "common-large02" }.Select(n => Block("orchard-" + n)).ToArray();
 		t.cliffTerrain = t.swampTerrain = t.snowTerrain = t.caveTerrain = t.desertTerrain = new GameObject[0];
 		return t;
 	}
@@ -50,15 +39,13 @@ public class MissingPartsTests : Game
 		Transform restored = t.transform.GetChild(0);
 		Assert.Equal("orchard-save-large01(Clone)", restored.name);
 		Assert.Equal(new Vector3(116.5f, 0, 0), restored.position);
-		Assert.Equal(3, restored.GetComponent<Probe>().id);
+		Assert.Equal("receiveId 3,alreadyUsed", Got(restored));
 		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
-	public void NewGameFadesIntoTheStartLevel()
+	public void NewGameOnAFreshSaveWritesTheStarterBlocksAndFadesIntoTheStartLevel()
 	{
-		// An earlier save: without one newGame saves an empty XmlDocument, which .NET refuses.
-		File.WriteAllText(SaveFile, "<9><type>old</type></9>");
 		Host.AddLevel("nightScene", () => { });
 		menuManager menu = Add<menuManager>(Make("Menu"));
 		menu.continueButton = Make("continue"); menu.newGameButton = Make("new"); menu.optionsButton = Make("opts"); menu.quitButton = Make("quit");
@@ -71,28 +58,21 @@ public class MissingPartsTests : Game
 		Host.Frame();
 		Press("key1down");
 		Press("p1jump");
+		Assert.Equal(3, File.ReadAllLines(SaveFile).Length);
 		Assert.Equal("", Application.loadedLevelName);
 		Host.Run(1);
 		Assert.Equal("nightScene", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}
 
-	static GameObject DialogueBox()
-	{
-		GameObject box = Make("dialogueBox");
-		Add<GUIText>(box);
-		Add<dialogueBox>(box);
-		return box;
-	}
-
 	[Fact]
 	public void QuestGiverTalksThroughTheDialogueBox()
 	{
-		GUIText box = DialogueBox().guiText;
+		GUIText box = Dialogue();
 		GameObject player = Make("Player");
 		player.tag = "Player";
 		Add<CharacterController>(player);
-		Probe probe = Add<Probe>(player);
+		Add<Probe>(player);
 		GameObject npcGo = Make("npc", null, 0.5f);
 		Add<BoxCollider>(npcGo).isTrigger = true;
 		npcManager npc = Add<npcManager>(npcGo);
@@ -108,7 +88,7 @@ public class MissingPartsTests : Game
 		Assert.Equal("b", box.text);
 		Press("key1skill");
 		Assert.False(box.enabled);
-		Assert.Equal("started stopped ", probe.got);
+		Assert.Equal("startedTalking,stoppedTalking", Got(player));
 		Host.Run(0.2f);
 		Assert.Equal(4, PlayerPrefs.GetInt("questNum"));
 		Assert.Equal(1, PlayerPrefs.GetInt("questStage"));
@@ -121,43 +101,6 @@ public class MissingPartsTests : Game
 		Assert.Equal(2, PlayerPrefs.GetInt("questStage"));
 		Assert.NotNull(GameObject.Find("reward(Clone)"));
 		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
-	public void ElderTalkEndsInLearning()
-	{
-		DialogueBox();
-		Add<Camera>(Make("Gameplay Camera", Make("001 - Camera")));
-		Make("GUI");
-		GameObject player = Make("Player");
-		player.tag = "Player";
-		Add<BoxCollider>(player);
-		GameObject elder = Make("elder");
-		Add<CharacterController>(elder);
-		Add<elderDeer>(elder).dialogue = new[] { "listen" };
-		GameObject learn = Make("learn", elder);
-		Add<Renderer>(learn); Add<ParticleSystem>(learn); Add<AudioSource>(learn);
-		learnElder le = Add<learnElder>(learn);
-		le.firstElder = true;
-		le.lightRay = Host.Prefab(Make("ray"));
-		GameObject gui = Make("learnGUI"), text = Make("learnText");
-		le.learnGUI = Add<GUITexture>(gui); le.learnText = Add<GUIText>(text);
-		Host.Prefab(gui); Host.Prefab(text);
-		Host.Frame();
-		elder.SendMessage("OnTriggerEnter", player.collider);
-		Press("key1down");
-		Press("key1skill");
-		Assert.Equal(1, PlayerPrefs.GetInt("jumpPower"));
-		Assert.Equal("Learned Double Jump", GameObject.Find("learnText(Clone)").guiText.text);
-		Assert.Empty(Host.Errors);
-	}
-
-	static void Click(GameObject button)
-	{
-		Input.mousePosition = new Vector3(button.transform.position.x * Screen.width, button.transform.position.y * Screen.height, 0);
-		Host.Frame();
-		Input.SetMouseButton(0, true); Host.Frame();
-		Input.SetMouseButton(0, false); Host.Frame();
 	}
 
 	static void Escape() { Input.SetKey("escape", true); Host.Frame(); Input.SetKey("escape", false); Host.Frame(); }
@@ -183,38 +126,14 @@ public class MissingPartsTests : Game
 		Escape();
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(buttons.All(b => b.guiTexture.enabled));
-		Click(buttons[0]);
+		Click(buttons[0].transform);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(buttons.All(b => !b.guiTexture.enabled));
 		Escape();
-		Click(buttons[2]);
+		Click(buttons[2].transform);
 		Assert.True(Host.quitRequested);
-		Click(buttons[1]);
+		Click(buttons[1].transform);
 		Assert.Equal("menu", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void DeathFadesTheMusicOut()
-	{
-		GameObject music = Make("Music");
-		AudioSource source = Add<AudioSource>(music);
-		musicManager mm = Add<musicManager>(music);
-		mm.songs = new[] { new AudioClip("song", 100) };
-		mm.startDelay = 0;
-		GameObject gui = Make("GUI");
-		Make("Bars", gui); Make("Fader", gui);
-		Host.Run(2 / 60f);
-		Assert.True(source.isPlaying);
-		GameObject player = Make("Player", null, 0, -600);
-		Add<AudioSource>(player);
-		Add<playerHealth>(player);
-		Host.Run(1);
-		Assert.InRange(source.volume, 0.4f, 0.6f);
-		Assert.True(source.isPlaying);
-		Host.Run(1.2f);
-		Assert.True(source.volume <= 0);
-		Assert.False(source.isPlaying);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

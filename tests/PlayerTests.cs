@@ -10,31 +10,6 @@ public class PlayerTests : Game
 	deerGuiManager bars;
 	Probe got;
 
-	// Stands in for the absent receivers (camera, scale, textures, inventory, enemies).
-	class Probe : MonoBehaviour
-	{
-		public string log = "";
-		void getSpeed(float s) { log += "speed" + s; }
-		void getScale(int t) { log += "scale" + t; }
-		void gotHit(int n) { log += "hit" + n; }
-		void razorHit(int n) { log += "razor" + n; }
-		void hitFromRight() { log += ">"; }
-		void hitFromLeft() { log += "<"; }
-		void removeMoonflower() { log += "moon"; }
-		void useToadTextures() { log += "toad"; }
-	}
-
-	static GameObject Box(string name, float x, float y, float w, float h, bool trigger = false, string tag = "Untagged")
-	{
-		GameObject g = Make(name, null, x, y);
-		g.transform.localScale = new Vector3(w, h, 10);
-		g.tag = tag;
-		Add<BoxCollider>(g).isTrigger = trigger;
-		return g;
-	}
-
-	GameObject Fx(string name) { GameObject g = Make(name, p); Add<ParticleSystem>(g).isPlaying = false; return g; }
-
 	// The level as the scene holds it: camera, GUI bars, a long floor and the player standing on it.
 	void Scene(float x = 0, float y = 1)
 	{
@@ -48,7 +23,7 @@ public class PlayerTests : Game
 		bars.hungerBar = Add<GUITexture>(Make("hunger", gui));
 		bars.energyBar = Add<GUITexture>(Make("energy", gui));
 		bars.invTextures = new Texture[10];
-		Box("ground", 0, -0.5f, 1000, 1);
+		Box(Make("ground", null, 0, -0.5f), 1000, 1, false);
 		p = Make("Player", null, x, y, 0.5f);
 		cc = Add<CharacterController>(p);
 		Add<AudioSource>(p);
@@ -61,9 +36,9 @@ public class PlayerTests : Game
 		pc.jumpSound = new AudioClip("jump", 1);
 		pc.useItemSound = new AudioClip("item", 1);
 		pc.dust = Host.Prefab(Make("dust"));
-		pc.featherParticle = Fx("feather");
-		pc.lotusParticle = Fx("lotus");
-		pc.coffeeParticle = Fx("coffee");
+		pc.featherParticle = Fx("feather", p);
+		pc.lotusParticle = Fx("lotus", p);
+		pc.coffeeParticle = Fx("coffee", p);
 	}
 
 	// Past the 4.25 s before control and the 5 s before the player can be hurt.
@@ -100,14 +75,15 @@ public class PlayerTests : Game
 	{
 		PlayerPrefs.SetInt("dashPower", 1);
 		Scene();
-		Probe foe = Add<Probe>(Box("foe", 4, 1, 1, 1, true, "Enemy"));
+		Probe foe = Add<Probe>(Box(Make("foe", null, 4, 1), 1, 1).gameObject);
+		foe.tag = "Enemy";
 		Go();
 		Hold("key1right", 0.05f);
 		Tap("key1skill");
 		Assert.Equal(33, cc.velocity.x, 0.01);
 		Assert.Equal(7, ph.energy);
 		Host.Run(0.2f);
-		Assert.StartsWith("hit1>", foe.log);
+		Assert.StartsWith("gotHit 1,hitFromRight", Got(foe));
 		p.BroadcastMessage("OnDamage", 4);
 		Assert.Equal(10, ph.health);
 		Host.Run(0.1f);
@@ -182,9 +158,9 @@ public class PlayerTests : Game
 		PlayerPrefs.SetInt("deerType", type);
 		PlayerPrefs.SetInt("luck", 3);
 		Host.Run(4.2f);
-		Assert.Equal("speed14", got.log);
+		Assert.Equal("getSpeed 14", Got(got));
 		Hold("key1right", 0.4f);
-		Assert.Equal("speed14scale" + type, got.log);
+		Assert.Equal("getSpeed 14,getScale " + type, Got(got));
 		Assert.Equal(limit, PlayerPrefs.GetInt("powerLimit"));
 		Assert.Equal(0, PlayerPrefs.GetInt("luck"));
 		Assert.Equal(speed, cc.velocity.x, 0.01);
@@ -197,7 +173,7 @@ public class PlayerTests : Game
 	{
 		PlayerPrefs.SetInt("jumpPower", power);
 		Scene(0, 3);
-		Box("ledge", -1.5f, 1, 7, 2);
+		Box(Make("ledge", null, -1.5f, 1), 7, 2, false);
 		Go();
 		Input.SetButton("key1right", true);
 		while (cc.isGrounded) Host.Frame();
@@ -253,8 +229,8 @@ public class PlayerTests : Game
 	{
 		PlayerPrefs.SetInt("dashPower", 1);
 		Scene();
-		Box("underwater", 0, 5, 12, 10, true);
-		Box("sand", 14, 5, 4, 10, true, "quicksand");
+		Box(Make("underwater", null, 0, 5), 12, 10);
+		Box(Make("sand", null, 14, 5), 4, 10).tag = "quicksand";
 		Go();
 		Hold("key1right", 0.4f);
 		Assert.Equal(11 / 3.5f, cc.velocity.x, 0.01);
@@ -280,8 +256,8 @@ public class PlayerTests : Game
 	public void CeilingPushesDownAndDropsTheParentAndABouncyPadLaunchesFromAbove()
 	{
 		Scene(-6);
-		Box("roof", -6, 3.5f, 4, 1);
-		Box("pad", 2, 0.25f, 6, 0.5f, true, "bouncy");
+		Box(Make("roof", null, -6, 3.5f), 4, 1, false);
+		Box(Make("pad", null, 2, 0.25f), 6, 0.5f).tag = "bouncy";
 		p.transform.parent = Make("platform", null, -6).transform;
 		Go();
 		Tap("key1jump");
@@ -328,7 +304,8 @@ public class PlayerTests : Game
 		PlayerPrefs.SetInt("razorPower", 1);
 		PlayerPrefs.SetInt("antlerPower", 1);
 		Scene();
-		Probe foe = Add<Probe>(Box("foe", 0, 0.5f, 1, 1, true, "Friendly"));
+		Probe foe = Add<Probe>(Box(Make("foe", null, 0, 0.5f), 1, 1).gameObject);
+		foe.tag = "Friendly";
 		Go();
 		Tap("key1skill");
 		Assert.Equal(10, ph.energy);
@@ -338,15 +315,15 @@ public class PlayerTests : Game
 		Assert.Equal(-24.75f, cc.velocity.y, 0.01);
 		Assert.Equal(8, ph.energy);
 		Host.Run(0.3f);
-		Assert.StartsWith("hit3razor3<", foe.log);
-		foe.log = "";
+		Assert.StartsWith("gotHit 3,razorHit 3,hitFromLeft", Got(foe));
+		foe.got.Clear();
 		Hold("key1left", 0.1f);
 		Tap("key1skill");
 		Assert.Equal(-11 * 1.3f / 0.75f, cc.velocity.x, 0.01);
 		Assert.Equal(8, cc.velocity.y, 0.01);
 		Assert.Equal(6, ph.energy);
 		Host.Frame();
-		Assert.StartsWith("hit3<", foe.log);
+		Assert.StartsWith("gotHit 3,hitFromLeft", Got(foe));
 		Host.Run(0.4f);
 		p.BroadcastMessage("attacked");
 		p.BroadcastMessage("attacked");
@@ -366,7 +343,7 @@ public class PlayerTests : Game
 		Scene();
 		Go();
 		p.SendMessage("turnToToad");
-		Assert.Equal("speed14scale0toad", got.log);
+		Assert.Equal("getSpeed 14,getScale 0,useToadTextures,turnToToad", Got(got));
 		Hold("key1right", 0.3f);
 		Assert.Equal(10, cc.velocity.x, 0.01);
 		Tap("key1skill");
@@ -393,13 +370,13 @@ public class PlayerTests : Game
 		Assert.Equal(3, PlayerPrefs.GetInt("luck"));
 		Host.Run(10);
 		Assert.Equal(0, PlayerPrefs.GetInt("luck"));
-		Assert.DoesNotContain("moon", got.log);
+		Assert.DoesNotContain("removeMoonflower", got.got);
 		Host.Run(30);
-		Assert.Contains("moon", got.log);
-		got.log = "";
+		Assert.Contains("removeMoonflower", got.got);
+		got.got.Clear();
 		p.BroadcastMessage("usedMoonflower");
 		Host.Run(59);
-		Assert.DoesNotContain("moon", got.log);
+		Assert.DoesNotContain("removeMoonflower", got.got);
 	}
 
 	[Fact]
@@ -459,23 +436,30 @@ public class PlayerTests : Game
 		Go();
 		p.BroadcastMessage("gotExp", 1);
 		Assert.Equal(need - 1, ph.experience);
-		got.log = "";
+		got.got.Clear();
 		Tap("key1jump");
 		Host.Run(1.1f);
 		Assert.Equal(grows ? 0 : need, ph.experience);
-		Assert.Equal(grows ? "scale" + type : "", got.log);
+		Assert.Equal(grows ? "getScale " + type : "", Got(got));
 	}
 
 	[Fact]
-	public void FallingOutOfTheWorldKillsThePlayer()
+	public void FallingOutOfTheWorldKillsThePlayerAndFadesTheMusicOut()
 	{
 		Scene(0, -480);
-		Box("deep", 0, -2000, 10, 1);
+		Box(Make("deep", null, 0, -2000), 10, 1, false);
 		musicManager music = Add<musicManager>(Make("Music"));
-		Add<AudioSource>(music.gameObject);
-		Host.Run(1.2f);
+		AudioSource source = Add<AudioSource>(music.gameObject);
+		music.songs = new[] { new AudioClip("song", 100) };
+		music.startDelay = 0;
+		for (int i = 0; i < 120 && p.tag != "invisible"; i++) Host.Frame();
 		Assert.Equal("invisible", p.tag);
 		Assert.False(ph.enabled);
-		Assert.True(music.audio.volume < 1);
+		Assert.True(source.isPlaying);
+		Host.Run(1);
+		Assert.InRange(source.volume, 0.4f, 0.6f);
+		Host.Run(1.1f);
+		Assert.True(source.volume <= 0);
+		Assert.False(source.isPlaying);
 	}
 }

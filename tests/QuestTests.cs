@@ -7,32 +7,8 @@ using Object = UnityEngine.Object;
 
 public class QuestTests : Game
 {
-	// Stands in for the absent receivers and records what they were sent.
-	public class Probe : MonoBehaviour
-	{
-		public List<string> got = new List<string>();
-		void N(string m) { got.Add(m); }
-		void checkForCommon(string item) { PlayerPrefs.SetInt(item, 1); }
-		void addPower() { N("addPower"); }
-		void finished() { N("finished"); }
-		void checkForInfo(string n) { N("info " + n); }
-		void startAnimation() { N("startAnimation"); }
-		void doRunIn() { N("doRunIn"); }
-		void ping() { N("ping"); }
-		void stoleFood() { N("stoleFood"); }
-		void OnDamage(int a) { N("OnDamage " + a); }
-		void gotHit(int a) { N("gotHit " + a); }
-		void projectileHit(int a) { N("projectileHit " + a); }
-		void gotFrozen(int a) { N("gotFrozen " + a); }
-		void lightFire() { N("lightFire"); }
-		void turnToToad() { N("toad"); }
-		void resetCounter() { N("resetCounter"); }
-	}
-
-	static string Got(GameObject go) { return string.Join(",", go.GetComponent<Probe>().got); }
 	static string Alive(string names) { return string.Join(" ", names.Split(' ').Where(n => GameObject.Find(n) != null)); }
 	static int[] Prefs(string keys) { return keys.Split(' ').Select(k => PlayerPrefs.GetInt(k)).ToArray(); }
-	static Texture[] Textures(int n) { return Enumerable.Range(0, n).Select(i => new Texture("t" + i)).ToArray(); }
 	static GameObject Prefab(string name) { return Host.Prefab(Make(name)); }
 	static T Asset<T>(string name) where T : Component { T c = Add<T>(Make(name)); Host.Prefab(c.gameObject); return c; }
 
@@ -51,14 +27,6 @@ public class QuestTests : Game
 		Host.Frame();
 	}
 
-	static BoxCollider Box(GameObject go, float w, float h = 4, bool trigger = true)
-	{
-		BoxCollider b = Add<BoxCollider>(go);
-		b.size = new Vector3(w, h, 10);
-		b.isTrigger = trigger;
-		return b;
-	}
-
 	// Ground with its top at y 0, under the root of block 7 (or the id given).
 	static void Ground(int id = 7)
 	{
@@ -70,8 +38,7 @@ public class QuestTests : Game
 	// The dialogue box, the gameplay camera and the GUI.
 	static GUIText Stage()
 	{
-		GUIText box = Add<GUIText>(Make("dialogueBox"));
-		Add<dialogueBox>(box.gameObject);
+		GUIText box = Dialogue();
 		Add<Camera>(Make("Gameplay Camera", Make("001 - Camera", null, 0, 0, -10)));
 		Add<Probe>(Make("GUI"));
 		return box;
@@ -79,7 +46,8 @@ public class QuestTests : Game
 
 	static readonly string[] Lines = { "Find my acorn", "My acorn!", "Thanks again" };
 
-	// A quest giver (quest 3, acorn); the player walks up and presses the talk button.
+	// A quest giver (quest 3, acorn); the player walks up and presses the talk button. A common
+	// acorn is one the player picked up in the level, as the inventory keeps it.
 	GUIText Talk(GameObject reveal = null, bool common = false)
 	{
 		GUIText box = Stage();
@@ -90,6 +58,7 @@ public class QuestTests : Game
 		n.firstDialogue = new[] { Lines[0] }; n.completedDialogue = new[] { Lines[1] }; n.postDialogue = new[] { Lines[2] };
 		n.activateItem = reveal; n.rewardObject = Prefab("reward");
 		Host.Frame();
+		if (common) PlayerPrefs.SetInt("acorn", 1);
 		Walk(p, -1.5f);
 		Press("key1down");
 		return box;
@@ -112,12 +81,13 @@ public class QuestTests : Game
 	[Fact]
 	public void ProgressAndItemChooseTheGiversDialogue()
 	{
-		// questNum, questStage, acorn saved, acorn common (the GUI finds it), line told
+		// questNum, questStage, acorn saved, acorn common (the GUI is asked to find it), line told
 		foreach (int[] c in new[] { new[] { 2, 5, 0, 0, 0 }, new[] { 3, 1, 0, 0, 0 }, new[] { 3, 1, 0, 1, 1 }, new[] { 3, 1, 1, 0, 2 }, new[] { 3, 2, 0, 0, 2 }, new[] { 4, 0, 0, 0, 2 } })
 		{
 			Host.Reset();
 			PlayerPrefs.SetInt("questNum", c[0]); PlayerPrefs.SetInt("questStage", c[1]); PlayerPrefs.SetInt("acorn", c[2]);
 			Assert.Equal(Lines[c[4]], Talk(null, c[3] == 1).text);
+			Assert.Equal(c[3] == 1 ? "checkForCommon acorn" : "", Got(GameObject.Find("GUI")));
 		}
 	}
 
@@ -250,7 +220,7 @@ public class QuestTests : Game
 		(f.flowerItem = Make("flower", man)).SetActive(false);
 		heartBroken h = Add<heartBroken>(f.heartHolder = f.heartObject = Make("heart", man));
 		Add<Renderer>(h.gameObject);
-		h.heartTextures = Textures(5);
+		h.heartTextures = Textures("t", 5);
 		(f.churchTrigger = Make("church")).SetActive(false);
 		Box(Add<stealFlower>(Make("steal", man)).gameObject, 1);
 		flowerTrigger ft = Add<flowerTrigger>(Make("flowerSpot", null, -6));
@@ -287,7 +257,7 @@ public class QuestTests : Game
 		Add<Probe>(go.transform.parent.gameObject);
 		Add<Renderer>(go); Add<ParticleSystem>(go); Add<AudioSource>(go);
 		learnSkill s = Add<learnSkill>(go);
-		s.beginningElder = first; s.textures = Textures(6); s.lightRay = Prefab("ray");
+		s.beginningElder = first; s.textures = Textures("t", 6); s.lightRay = Prefab("ray");
 		s.learnText = Asset<GUIText>(name + "Text"); s.learnGUI = Asset<GUITexture>("icon");
 		return s;
 	}
@@ -329,34 +299,39 @@ public class QuestTests : Game
 		GameObject go = Make("learn", e);
 		Add<Renderer>(go); Add<ParticleSystem>(go); Add<AudioSource>(go);
 		learnElder l = Add<learnElder>(go);
-		l.firstElder = true; l.questId = 4; l.textures = Textures(6); l.lightRay = Prefab("ray");
+		l.firstElder = true; l.questId = 4; l.textures = Textures("t", 6); l.lightRay = Prefab("ray");
 		l.learnText = Asset<GUIText>("text"); l.learnGUI = Asset<GUITexture>("icon");
 		return k;
 	}
 
 	[Fact]
-	public void ElderWithPowerKnownTeachesNothingTalksOnce()
+	public void ElderTalksOnceThenTeachesItsPowerUnlessKnown()
 	{
 		foreach (string k in new[] { "jumpPower", "dashPower", "razorPower", "antlerPower" }) PlayerPrefs.SetInt(k, 1);
 		Player(-6); Elder();
 		Host.Frame();
 		Assert.Equal("", Alive("elder"));
-		Host.Reset();
-		PlayerPrefs.DeleteAll(); PlayerPrefs.SetInt("jumpPower", 1);
-		GUIText box = Stage();
-		GameObject p = Player(-6);
-		Ground();
-		showKey key = Elder();
-		Host.Frame();
-		Walk(p, -1.5f);
-		Assert.True(key.key.renderer.enabled);
-		Press("key1down");
-		Assert.Equal("Hello", box.text);
-		Assert.False(key.key.renderer.enabled);
-		Press("key1skill");
-		Assert.Equal("", Alive("ray(Clone) key"));
-		Press("key1down");
-		Assert.False(box.enabled);
+		foreach (int known in new[] { 1, 0 })
+		{
+			Host.Reset();
+			PlayerPrefs.DeleteAll(); PlayerPrefs.SetInt("jumpPower", known);
+			GUIText box = Stage();
+			GameObject p = Player(-6);
+			Ground();
+			showKey key = Elder();
+			Host.Frame();
+			Walk(p, -1.5f);
+			Assert.True(key.key.renderer.enabled);
+			Press("key1down");
+			Assert.Equal("Hello", box.text);
+			Assert.False(key.key.renderer.enabled);
+			Press("key1skill");
+			Assert.Equal(known == 1 ? "" : "ray(Clone)", Alive("ray(Clone) key"));
+			Assert.Equal(1, PlayerPrefs.GetInt("jumpPower"));
+			Press("key1down");
+			Assert.False(box.enabled);
+		}
+		Assert.Equal("Learned Double Jump", GameObject.Find("text(Clone)").guiText.text);
 	}
 
 	[Fact]
@@ -386,7 +361,7 @@ public class QuestTests : Game
 		Add<GUITexture>(dash).transform.localScale = new Vector3(0.1f, 0.1f, 1);
 		Input.mousePosition = new Vector3(640, 360, 0);
 		Host.Frame();
-		Assert.Equal("info Dash", Got(skills));
+		Assert.Equal("checkForInfo Dash", Got(skills));
 	}
 
 	// A doe on the ground with her heart, which fills into the given fawn.
@@ -398,15 +373,8 @@ public class QuestTests : Game
 		heart h = Add<heart>(d.heart = Make("heart", doe));
 		Add<Renderer>(h.gameObject).enabled = false;
 		Add<ParticleSystem>(h.gameObject); Add<AudioSource>(h.gameObject);
-		h.textures = Textures(5); h.lightRay = Prefab("ray"); h.babyDeer = fawn;
+		h.textures = Textures("t", 5); h.lightRay = Prefab("ray"); h.babyDeer = fawn;
 		return h;
-	}
-
-	static GameObject Fawn(float x = 0, bool prefab = false)
-	{
-		GameObject f = Make("fawn", null, x, 1);
-		Add<CharacterController>(f); Add<babyDeer>(f); Add<babyHealth>(f);
-		return prefab ? Host.Prefab(f) : f;
 	}
 
 	static int IdLines(int id) { return Host.Log.Count(l => l == "got id for baby: " + id); }
@@ -416,7 +384,7 @@ public class QuestTests : Game
 	{
 		PlayerPrefs.SetInt("deerType", 1);
 		Player(1.5f); Ground();
-		heart h = Doe(Fawn(0, true));
+		heart h = Doe(Fawn(0, 1, true));
 		Host.Run(1.1f);
 		Assert.True(h.renderer.enabled);
 		Host.Run(2.5f);
@@ -432,7 +400,7 @@ public class QuestTests : Game
 	{
 		GameObject p = Player(1.5f);
 		Ground(0);
-		heart h = Doe(Fawn(0, true));
+		heart h = Doe(Fawn(0, 1, true));
 		Transform far = Doe().transform.parent, doe = h.transform.parent;
 		far.position = new Vector3(100, 1, 0);
 		Host.Run(2);
@@ -463,7 +431,7 @@ public class QuestTests : Game
 	public void FawnChasesEatsJumpsAndTakesHits()
 	{
 		Player(14.5f); Ground();
-		GameObject f = Fawn(), food = Make("berries", null, 2, 1);
+		GameObject f = Fawn(0), food = Make("berries", null, 2, 1);
 		food.tag = "Food";
 		Box(food, 1); Add<Probe>(food);
 		Box(Make("wall", null, 6, 0.75f), 1, 1.5f, false);
@@ -590,7 +558,7 @@ public class QuestTests : Game
 		GameObject go = Make("ball", caster, 1.5f);
 		Add<Renderer>(go); Box(go, 1, 1); Add<Rigidbody>(go).isKinematic = true;
 		iceandfireball b = Add<iceandfireball>(go);
-		b.chargeTextures = Textures(4); b.blastTextures = Textures(3); b.isIce = ice;
+		b.chargeTextures = Textures("t", 4); b.blastTextures = Textures("t", 3); b.isIce = ice;
 		return b;
 	}
 
@@ -661,7 +629,7 @@ public class QuestTests : Game
 		Walk(p, -20, -40);
 		Assert.Equal(step.normalized, (ball.transform.position - at).normalized);
 		Walk(p, ball.transform.position.x, ball.transform.position.y);
-		Assert.Equal("toad", Got(p));
+		Assert.Equal("turnToToad", Got(p));
 		Assert.Equal("resetCounter", Got(witch));
 		Assert.Equal("smoke(Clone)", Alive("smoke(Clone) fireball"));
 	}

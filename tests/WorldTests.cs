@@ -5,16 +5,6 @@ using Xunit;
 
 public class WorldTests : Game
 {
-	// Probe: records what a terrain block or a rider receives.
-	public class Probe : MonoBehaviour
-	{
-		public string got = "";
-		void receiveId(int id) { got += "receiveId " + id + ";"; }
-		void alreadyUsed() { got += "alreadyUsed;"; }
-		void getScale(int type) { got += "getScale " + type + ";"; }
-	}
-
-
 	// A started terrain; each block goes to the biome its name (or "biome/" before it) begins with.
 	static mainTerrain Terrain(params string[] blocks)
 	{
@@ -22,7 +12,7 @@ public class WorldTests : Game
 		mainTerrain t = Add<mainTerrain>(go);
 		t.terrain = go;
 		foreach (string biome in new[] { "orchard", "cliff", "swamp", "snow", "cave", "desert" })
-			typeof(mainTerrain).GetField(biome + "Terrain").SetValue(t, blocks.Where(b => b.StartsWith(biome)).Select(b => Block<Probe>(b.Substring(b.IndexOf('/') + 1))).ToArray());
+			typeof(mainTerrain).GetField(biome + "Terrain").SetValue(t, blocks.Where(b => b.StartsWith(biome)).Select(b => Block(b.Substring(b.IndexOf('/') + 1))).ToArray());
 		Host.Frame();
 		return t;
 	}
@@ -78,7 +68,7 @@ public class WorldTests : Game
 		Assert.Equal(new Vector3(75, 4, 0), exit.position);
 		Assert.Equal(80f, PlayerPrefs.GetFloat("lastPosX"));
 		Assert.Equal(5f, PlayerPrefs.GetFloat("lastPosY"));
-		Assert.Equal("receiveId 5;", exit.GetComponent<Probe>().got);
+		Assert.Equal("receiveId 5", Got(exit));
 
 		for (int i = 0; i < 300 && PlayerPrefs.GetString("currentBiome") == "orchard"; i++) Host.Frame();
 		Assert.Equal("cliff", PlayerPrefs.GetString("currentBiome"));
@@ -159,7 +149,7 @@ public class WorldTests : Game
 		Host.Run(0.2f);
 		Transform again = t.transform.GetChild(1);
 		Assert.Equal(new Vector3(1, 2, 0), again.position);
-		Assert.Equal("receiveId 3;alreadyUsed;", again.GetComponent<Probe>().got);
+		Assert.Equal("receiveId 3,alreadyUsed", Got(again));
 	}
 
 	[Fact]
@@ -182,14 +172,6 @@ public class WorldTests : Game
 		Assert.Equal(0f, PlayerPrefs.GetFloat("lastPosX"));
 	}
 
-	static GameObject Fx(string name)
-	{
-		GameObject g = Make(name);
-		Add<ParticleSystem>(g).isPlaying = false;
-		Add<particleManager>(g);
-		return g;
-	}
-
 	// Generators over a player; after 3 minutes the weather is on, at once or after its wait.
 	static weatherGenerator Weather()
 	{
@@ -201,6 +183,7 @@ public class WorldTests : Game
 		w.snow = Fx("snow");
 		w.wind = Fx("wind");
 		w.thunder = Fx("thunder");
+		foreach (GameObject fx in new[] { w.rain, w.snow, w.wind, w.thunder }) Add<particleManager>(fx);
 		Host.Frame();
 		Host.Frame(180);
 		return w;
@@ -397,7 +380,7 @@ public class WorldTests : Game
 		GameObject deer = Make("Player", null, 0, 1);
 		deer.tag = "Player";
 		Add<CharacterController>(deer);
-		Probe probe = Add<Probe>(deer);
+		Add<Probe>(deer);
 		PlayerPrefs.SetInt("deerType", 2);
 		Host.Run(0.5f);
 		Assert.Null(deer.transform.parent);
@@ -420,7 +403,7 @@ public class WorldTests : Game
 		deer.transform.position = new Vector3(3, 5, 0);
 		Host.Frame();
 		Assert.Null(deer.transform.parent);
-		Assert.Equal("getScale 2;", probe.got);
+		Assert.Equal("getScale 2", Got(deer));
 	}
 
 	[Fact]
