@@ -464,11 +464,16 @@ public class QuestTests : Game
 	[Fact]
 	public void FawnChasesEatsJumpsAndTakesHits()
 	{
-		Player(14.5f); Ground();
+		GameObject p = Player(50); Ground();
 		GameObject f = Fawn(), food = Make("berries", null, 2, 1);
 		food.tag = "Food";
 		Box(food, 1); Add<Probe>(food);
 		Box(Make("wall", null, 6, 0.75f), 1, 1.5f, false);
+		// It waits for the far player, falling faster all the while, and lands when the player comes.
+		Host.Run(4);
+		p.transform.position = new Vector3(14.5f, 1, 0);
+		Host.Frame();
+		Assert.Equal(1, f.transform.position.y, 3);
 		float top = 0;
 		for (int i = 0; i < 240; i++) { Host.Frame(); top = Math.Max(top, f.transform.position.y); }
 		Assert.Equal("stoleFood", Got(food));

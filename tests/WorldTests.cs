@@ -420,6 +420,16 @@ public class WorldTests : Game
 		Host.Frame();
 		Assert.Null(deer.transform.parent);
 		Assert.Equal("getScale 2;", probe.got);
+
+		// Made solid and rising 1 a second, it keeps a rider that falls onto it standing on its top.
+		Add<BoxCollider>(lift);
+		for (int i = 0; i < 180; i++)
+		{
+			deer.GetComponent<CharacterController>().Move(new Vector3(0, -0.2f, 0));
+			lift.transform.position = lift.transform.position + new Vector3(0, 1f / 60, 0);
+			Host.Frame();
+		}
+		Assert.InRange(deer.transform.position.y - lift.transform.position.y, 1.48f, 1.51f);
 	}
 
 	[Fact]
@@ -442,5 +452,16 @@ public class WorldTests : Game
 		log.isKinematic = true;
 		controller.Move(new Vector3(1, 0, 0));
 		Assert.Equal(Vector3.zero, log.velocity);
+
+		// Pushed along the ground, the rock slows to a stop once the push is over.
+		Add<BoxCollider>(Make("ground", null, 0, -2.5f)).size = new Vector3(20, 1, 1);
+		deer.transform.position = new Vector3(-1.5f, -1, 0);
+		controller.Move(new Vector3(1, 0, 0));
+		Assert.Equal(new Vector3(4, 0, 0), rock.velocity);
+		Host.Run(2);
+		Vector3 at = rock.transform.position;
+		Host.Frame();
+		Assert.Equal(Vector3.zero, rock.velocity);
+		Assert.Equal(at, rock.transform.position);
 	}
 }

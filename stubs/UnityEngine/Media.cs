@@ -72,7 +72,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
+		float level = 1;
+		// Kept within 0-1, as Unity keeps it.
+		public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
 		public bool loop;
 		[System.NonSerialized] float startedAt = -1;
 		// What was played, in order, for a host to hear (PlayOneShot and Play).

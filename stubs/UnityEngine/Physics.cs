@@ -1,7 +1,8 @@
 // Plain stand-in for the Unity engine (namespace UnityEngine), not the real one:
 // axis-aligned box physics. Colliders are boxes (rotation ignored); a CharacterController moves
-// and stops against solid boxes; rigidbodies fall and slide; triggers report overlaps with a
-// moving side (a rigidbody or a controller); rays hit the nearest box.
+// and stops at the first solid box on its way; rigidbodies fall and slide, slowed by friction on
+// what they rest on; triggers report overlaps with a moving side (a rigidbody or a controller);
+// rays hit the nearest box.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,35 +116,45 @@ namespace UnityEngine
 			return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
 		}
 
-		// Moves a collider's object axis by axis (y, x, z), stopping at the faces of solid boxes it
-		// did not already overlap.
+		// Moves a collider's object axis by axis (y, x, z), stopping at the nearest face of a solid box on
+		// its path. A box it is less than half inside, on the side it moves to, holds it at that face.
 		internal static CollisionFlags Sweep(Collider mover, Vector3 motion, List<ControllerColliderHit> hits)
 		{
 			CollisionFlags flags = CollisionFlags.None;
-			List<Collider> solids = Colliders().Where(c => c != mover && !c.isTrigger && !ignored.Contains(Tuple.Create(mover, c)) && c.transform != mover.transform && !Overlap(mover, c)).ToList();
+			List<Collider> solids = Colliders().Where(c => c != mover && !c.isTrigger && !ignored.Contains(Tuple.Create(mover, c)) && c.transform != mover.transform).ToList();
 			foreach (int axis in new[] { 1, 0, 2 })
 			{
-				float delta = axis == 0 ? motion.x : axis == 1 ? motion.y : motion.z;
+				float delta = Get(motion, axis);
 				if (delta == 0) continue;
-				Vector3 step = Vector3.zero;
-				if (axis == 0) step.x = delta; else if (axis == 1) step.y = delta; else step.z = delta;
+				Dictionary<Collider, float> reach = solids.ToDictionary(c => c, c => Reach(mover, c, axis, delta));
+				float move = Math.Min(Math.Abs(delta), reach.Values.DefaultIfEmpty(float.PositiveInfinity).Min());
+				Vector3 step = Vector3.zero, normal = Vector3.zero;
+				if (axis == 0) { step.x = Math.Sign(delta) * move; normal.x = -Math.Sign(delta); }
+				else if (axis == 1) { step.y = Math.Sign(delta) * move; normal.y = -Math.Sign(delta); }
+				else { step.z = Math.Sign(delta) * move; normal.z = -Math.Sign(delta); }
 				mover.transform.position = mover.transform.position + step;
-				foreach (Collider c in solids)
+				Vector3 mmin, mmax;
+				mover.Bounds(out mmin, out mmax);
+				foreach (Collider c in solids.Where(c => reach[c] < Math.Abs(delta) && reach[c] <= move + 1e-4f))
 				{
-					if (!Overlap(mover, c)) continue;
-					Vector3 mmin, mmax, cmin, cmax;
-					mover.Bounds(out mmin, out mmax); c.Bounds(out cmin, out cmax);
-					float back = delta > 0 ? Get(cmin, axis) - Get(mmax, axis) : Get(cmax, axis) - Get(mmin, axis);
-					Vector3 fix = Vector3.zero;
-					if (axis == 0) fix.x = back; else if (axis == 1) fix.y = back; else fix.z = back;
-					mover.transform.position = mover.transform.position + fix;
 					flags |= axis != 1 ? CollisionFlags.Sides : delta > 0 ? CollisionFlags.Above : CollisionFlags.Below;
-					Vector3 normal = Vector3.zero;
-					if (axis == 0) normal.x = -Math.Sign(delta); else if (axis == 1) normal.y = -Math.Sign(delta); else normal.z = -Math.Sign(delta);
 					hits.Add(new ControllerColliderHit { collider = c, normal = normal, point = mover.transform.position - Vector3.Scale(normal, (mmax - mmin) / 2) });
 				}
 			}
 			return flags;
+		}
+
+		// How far the mover can go along the axis before its face meets the box: infinite when the box is
+		// not across its path or the mover's centre is past the box's near face.
+		static float Reach(Collider mover, Collider c, int axis, float delta)
+		{
+			Vector3 mmin, mmax, cmin, cmax;
+			mover.Bounds(out mmin, out mmax); c.Bounds(out cmin, out cmax);
+			for (int other = 0; other < 3; other++)
+				if (other != axis && (Get(mmin, other) >= Get(cmax, other) - 1e-4f || Get(cmin, other) >= Get(mmax, other) - 1e-4f)) return float.PositiveInfinity;
+			float centre = (Get(mmin, axis) + Get(mmax, axis)) / 2;
+			if (delta > 0) return centre <= Get(cmin, axis) ? Get(cmin, axis) - Get(mmax, axis) : float.PositiveInfinity;
+			return centre >= Get(cmax, axis) ? Get(mmin, axis) - Get(cmax, axis) : float.PositiveInfinity;
 		}
 
 		static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
@@ -163,6 +174,14 @@ namespace UnityEngine
 					if (hit.normal.x != 0) body.velocity.x = 0;
 					if (hit.normal.y != 0) body.velocity.y = 0;
 					if (hit.normal.z != 0) body.velocity.z = 0;
+				}
+				// Resting on a solid, it slides slower by friction times gravity each second (Unity's
+				// default dynamic friction, 0.6), down to a stop.
+				if (hits.Any(h => h.normal.y > 0))
+				{
+					Vector3 slide = new Vector3(body.velocity.x, 0, body.velocity.z);
+					float speed = slide.magnitude, slower = Math.Max(0, speed - 0.6f * gravity.magnitude * dt);
+					if (speed > 0) { body.velocity.x = slide.x / speed * slower; body.velocity.z = slide.z / speed * slower; }
 				}
 			}
 			List<Collider> all = Colliders().ToList();
