@@ -10,7 +10,6 @@ namespace Boo.Lang.Runtime
 		// UnityScript's "+" when either side is a string: concatenation of the values as text.
 		public static string op_Addition(string left, string right) { return left + right; }
 		public static string op_Addition(string left, object right) { return left + right; }
-		public static string op_Addition(object left, string right) { return left + right; }
 
 		// "==" on two arrays: the same length and equal elements in order.
 		public static bool op_Equality(System.Array left, System.Array right)

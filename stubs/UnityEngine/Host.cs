@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> needAwake = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
-		internal static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		static readonly List<KeyValuePair<string, Action>> levels = new List<KeyValuePair<string, Action>>();
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static string pendingLevel;
@@ -73,7 +72,7 @@ namespace UnityEngine
 		}
 		static void ClearScene()
 		{
-			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
+			objects.Clear(); needAwake.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			Physics.Reset(); mouseOver = null;
 		}
 		internal static void RequestLevel(string name) { pendingLevel = name; }
@@ -95,7 +94,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours().Where(b => b.started && b.enabled).ToList())
 				if (!b.destroyed && b.gameObject.activeInHierarchy && b.enabled) Invoke(b, "Update", NoValue);
 			RunCoroutines();
-			foreach (var d in delayedDestroys.Where(d => d.Key <= Time.time).ToList()) { delayedDestroys.Remove(d); destroyQueue.Add(d.Value); }
 			foreach (Object o in destroyQueue.ToList()) Kill(o);
 			destroyQueue.Clear();
 			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadLevel(level); }
@@ -181,7 +179,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
-					if (script && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (script && !f.IsPublic) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			}
@@ -264,8 +262,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner };
-			c.routine.Push(routine);
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Step(c);
 			return c;
@@ -277,7 +274,6 @@ namespace UnityEngine
 			{
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
-				if (c.waitingFor != null && !c.waitingFor.done) continue;
 				if (Time.time < c.resumeAt || c.steppedFrame == Time.frameCount) continue;
 				Step(c);
 			}
@@ -286,21 +282,12 @@ namespace UnityEngine
 
 		static void Step(Coroutine c)
 		{
-			c.waitingFor = null; c.resumeAt = 0; c.steppedFrame = Time.frameCount;
-			while (c.routine.Count > 0)
-			{
-				IEnumerator top = c.routine.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch (Exception e) { LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); c.done = true; return; }
-				if (!more) { c.routine.Pop(); continue; }
-				object y = top.Current;
-				if (y is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-				else if (y is Coroutine) c.waitingFor = (Coroutine)y;
-				else if (y is IEnumerator) { c.routine.Push((IEnumerator)y); continue; }
-				return;
-			}
-			c.done = true;
+			c.resumeAt = 0; c.steppedFrame = Time.frameCount;
+			bool more;
+			try { more = c.routine.MoveNext(); }
+			catch (Exception e) { LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); c.done = true; return; }
+			if (!more) c.done = true;
+			else if (c.routine.Current is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)c.routine.Current).seconds;
 		}
 
 		// OnMouseEnter, OnMouseExit and OnMouseDown for the front GUITexture under the mouse.

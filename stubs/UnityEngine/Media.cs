@@ -8,14 +8,12 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public Texture() { }
 		public Texture(string name) { this.name = name; }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length;
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
@@ -84,7 +82,6 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1; }
 		public void Pause() { startedAt = -1; }
 		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 	}
 
 	public class ParticleSystem : Component

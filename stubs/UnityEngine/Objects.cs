@@ -10,9 +10,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
 	public class Object
 	{
 		string objectName = "";
@@ -34,7 +31,6 @@ namespace UnityEngine
 
 		// Destroyed at the end of the frame, as Unity does.
 		public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
-		public static void Destroy(Object obj, float delay) { if (obj) Host.delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj)); }
 	}
 
 	public sealed class GameObject : Object
@@ -44,7 +40,6 @@ namespace UnityEngine
 		internal bool inScene;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -107,8 +102,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, Host.NoValue, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) { Host.Deliver(transform.Descendants().Select(t => t.gameObject), method, value, options); }
-		public void SendMessageUpwards(string method) { SendMessageUpwards(method, Host.NoValue, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string method, object value) { SendMessageUpwards(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string method, SendMessageOptions options) { SendMessageUpwards(method, Host.NoValue, options); }
 		public void SendMessageUpwards(string method, object value, SendMessageOptions options)
 		{
@@ -147,8 +140,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string method, object value) { owner.BroadcastMessage(method, value); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { owner.BroadcastMessage(method, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) { owner.BroadcastMessage(method, value, options); }
-		public void SendMessageUpwards(string method) { owner.SendMessageUpwards(method); }
-		public void SendMessageUpwards(string method, object value) { owner.SendMessageUpwards(method, value); }
 		public void SendMessageUpwards(string method, SendMessageOptions options) { owner.SendMessageUpwards(method, options); }
 		public void SendMessageUpwards(string method, object value, SendMessageOptions options) { owner.SendMessageUpwards(method, value, options); }
 	}
@@ -170,10 +161,9 @@ namespace UnityEngine
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> routine = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal float resumeAt;
 		internal int steppedFrame;
-		internal Coroutine waitingFor;
 		internal bool done;
 	}
 

@@ -140,6 +140,5 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Host.LogError(message == null ? "Null" : message.ToString()); }
 	}
 }
