@@ -8,14 +8,12 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public Texture() { }
 		public Texture(string name) { this.name = name; }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length;
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
@@ -72,7 +70,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
+		float level = 1;
+		// Kept within 0-1, as Unity keeps it.
+		public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
 		public bool loop;
 		[System.NonSerialized] float startedAt = -1;
 		// What was played, in order, for a host to hear (PlayOneShot and Play).
@@ -82,7 +82,6 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1; }
 		public void Pause() { startedAt = -1; }
 		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
 	}
 
 	public class ParticleSystem : Component
