@@ -28,9 +28,13 @@ public class babyAnimator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the frame from the controller's velocity each frame; canAnimate is never read here.
+	/// Picks the frame from the controller's velocity each frame, but leaves the eat frame shown
+	/// while canAnimate is off.
 	/// </summary>
 	public virtual void Update (){
+		if(!canAnimate)
+			return;
+		
 		float speed = controller.velocity.x;
 		
 		if(speed < 0)

@@ -167,7 +167,7 @@ public class babyDeer : MonoBehaviour
 		if(isAggro){
             if(distance > 16)
             {
-            	onPatrol = false;
+            	onPatrol = true;
                 isAggro = false;
             }
 		}		

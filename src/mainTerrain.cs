@@ -114,7 +114,8 @@ public class mainTerrain : MonoBehaviour
 		uncommonCount = PlayerPrefs.GetInt("uncommonCount");
 		questCount = PlayerPrefs.GetInt("questCount");
 		altarCount = PlayerPrefs.GetInt("altarCount");
-		origBiomeCount = biomeCount;
+		// A biome restored part-way keeps the length it was rolled with, so no second entrance comes.
+		origBiomeCount = PlayerPrefs.HasKey("origBiomeCount") ? PlayerPrefs.GetInt("origBiomeCount") : biomeCount;
 		// When no biome is saved, the last enabled use* flag wins, since each check overwrites the
 		// one before it.
 		if (currentBiome == string.Empty)
@@ -310,6 +311,7 @@ public class mainTerrain : MonoBehaviour
 		// Range(18, 24) gives 18..23 blocks for each biome.
 		biomeCount = Random.Range(18, 24);
 		origBiomeCount = biomeCount;
+		PlayerPrefs.SetInt("origBiomeCount", origBiomeCount);
 		PlayerPrefs.SetInt("biomeCount", biomeCount);
 		PlayerPrefs.SetString("currentBiome", currentBiome);
 	}

@@ -127,7 +127,9 @@ public class npcManager : MonoBehaviour
         else
         {
             // With no post dialogue isTalking is reset at once so the button isn't locked out.
+            // Ending post dialogue saves no progress, so state is neither 0 nor 1.
             isTalking = true;
+            state = -1;
             if (postDialogue.Length != 0)
             {
                 sendPostDialogue();

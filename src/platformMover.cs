@@ -37,6 +37,7 @@ public class platformMover : MonoBehaviour
 	public virtual void  OnTriggerExit ( Collider  other  ){
 		if (other.transform.parent == transform) {
 			other.transform.parent = null;
+			target = null;
 			// After leaving the platform, the rider gets "getScale" with the saved deer type,
 			// because parenting can alter its scale.
 			other.SendMessage("getScale", PlayerPrefs.GetInt("deerType"), SendMessageOptions.DontRequireReceiver);

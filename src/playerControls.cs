@@ -360,10 +360,12 @@ public class playerControls : MonoBehaviour
                             this.BroadcastMessage("resetJump");
                         }
                         // The 0.15 s allowance lets a jump still count as a ground jump shortly
-                        // after walking off a ledge. Toads never get a second jump.
+                        // after walking off a ledge; a ground jump uses it up. Toads never get a
+                        // second jump.
                         if (this.controller.isGrounded || this.jumpCounter < 0.15f)
                         {
                             this.jump();
+                            this.jumpCounter = 0.15f;
                             if (!this.isToad)
                                 this.canSecondJump = true;
                         }

@@ -185,6 +185,7 @@ public class playerHealth : MonoBehaviour
 			// Shakes and refreshes even when the hit was blocked.
 			cam.BroadcastMessage("startShaking", 0.25f, SendMessageOptions.DontRequireReceiver);
 			gui.SendMessage("updateHealth", health, SendMessageOptions.DontRequireReceiver);
+			PlayerPrefs.SetInt("health", health);
 			healthCounter = 0;
 			if(health <= 0)
 				StartCoroutine(doDeath());
@@ -305,8 +306,9 @@ public class playerHealth : MonoBehaviour
                     PlayerPrefs.SetInt("playerBlock",-1);
                 }
             }
-			// Stops Update so hunger, regen and fall checks no longer run.
+			// Stops Update so hunger, regen and fall checks no longer run, and hits no longer hurt.
 			enabled = false;
+			canGetHurt = false;
 		}
 		else
 		{
@@ -328,6 +330,7 @@ public class playerHealth : MonoBehaviour
 			BroadcastMessage("resumeLife", SendMessageOptions.DontRequireReceiver);
 			PlayerPrefs.SetInt("killedInSpikes", 0);
 			canGetHurt = true;
+			isDead = false;
 		}
 	}
 	
@@ -360,6 +363,7 @@ public class playerHealth : MonoBehaviour
 		{
 			BroadcastMessage("growUp", SendMessageOptions.DontRequireReceiver);
 			experience = 0;
+			PlayerPrefs.SetInt("experience", experience);
 		}
 	}
 	
@@ -372,6 +376,7 @@ public class playerHealth : MonoBehaviour
 		if(health > 10)
 			health = 10;
 		gui.SendMessage("updateHealth", health, SendMessageOptions.DontRequireReceiver);
+		PlayerPrefs.SetInt("health", health);
 	}
 	
 	public virtual void OnTriggerStay(Collider other)

@@ -14,6 +14,8 @@ public class questTrigger : MonoBehaviour
 
     IEnumerator Start()
     {
+        // Takes no touch until it has decided; enabled again, it tells a player already inside.
+        collider.enabled = false;
         int checkId = PlayerPrefs.GetInt("questNum");
         int checkStage = PlayerPrefs.GetInt("questStage");
 
@@ -32,6 +34,7 @@ public class questTrigger : MonoBehaviour
         {
             Destroy(gameObject);
         }
+        collider.enabled = true;
     }
 
     void OnTriggerEnter(Collider other)

@@ -66,9 +66,9 @@ public class witchFireball : MonoBehaviour
 
             controller.Move(dir * Time.deltaTime * speed);
 
-            // Destroyed once blocked along either axis, treating a stop as a hit on a wall or
-            // floor.
-            if (controller.velocity.x == 0 || controller.velocity.y == 0)
+            // Destroyed once blocked along either axis it moves on, treating a stop as a hit on a
+            // wall or floor.
+            if (controller.velocity.x == 0 && dir.x != 0 || controller.velocity.y == 0 && dir.y != 0)
             {
                 if (impactParticle != null)
                 {

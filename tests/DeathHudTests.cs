@@ -64,6 +64,8 @@ public class DeathHudTests : Game
 		Fawn(20, 1.5f);
 		GameObject heir = Fawn(40, 1.5f);
 		Die();
+		// A hit on the dead player does nothing.
+		player.SendMessage("OnDamage", 10);
 
 		Assert.Equal("doFade", Got(fader));
 		Assert.Equal("invisible", player.tag);
@@ -129,6 +131,26 @@ public class DeathHudTests : Game
 		Assert.Empty(fader.got);
 
 		player.SendMessage("OnDamage", 10);
+		Assert.Equal("doDeleteFade", Got(fader));
+	}
+
+	[Fact]
+	public void APitFallAfterAnEssenceReviveKills()
+	{
+		Level();
+		PlayerPrefs.SetInt("lifeEssence", 1);
+		Vector3 ground = new Vector3(-20, 1.5f, 0), pit = new Vector3(-20, -600, 0);
+		player.transform.position = ground;
+		Host.Run(5.1f);
+		player.transform.position = pit;
+		Host.Run(3);
+		Assert.Equal("fadeIn", Got(essence));
+		player.transform.position = ground;
+		Host.Run(2);
+		Assert.Equal("fadeIn,fadeOut", Got(essence));
+		Assert.Empty(fader.got);
+		player.transform.position = pit;
+		Host.Frame();
 		Assert.Equal("doDeleteFade", Got(fader));
 	}
 
@@ -345,5 +367,9 @@ public class DeathHudTests : Game
 		Assert.Same(anim.jumpTextures[4], Shown(anim));
 		deer.SendMessage("eatAnimation");
 		Assert.Same(anim.eatTexture, Shown(anim));
+		Host.Frame();
+		Assert.Same(anim.eatTexture, Shown(anim));
+		Host.Run(0.25f);
+		Assert.NotSame(anim.eatTexture, Shown(anim));
 	}
 }

@@ -178,6 +178,9 @@ public class MenuTests : Game
 		Assert.False(mm.quitButton.guiTexture.enabled);
 		Assert.True(om.grain.enabled);
 		Assert.Equal(Color.white, om.shadows.color);
+		// Only the first row is lit.
+		Assert.Equal(new Color(.25f, .25f, .25f, .5f), om.dof.color);
+		Assert.Equal(new Color(.25f, .25f, .25f, .125f), om.back.color);
 		GUITexture[] boxes = Boxes();
 		for (int row = 0; row < 7; row++)
 		{

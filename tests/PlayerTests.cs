@@ -186,6 +186,15 @@ public class PlayerTests : Game
 		Host.Run(0.2f);
 		Tap("key1jump");
 		Assert.True(cc.velocity.y < 13);
+		// Quick presses after a ground jump: the second is the air jump if there is one, a third none.
+		for (int i = 0; i < 120 && !cc.isGrounded; i++) Host.Frame();
+		Tap("key1jump");
+		Host.Frame();
+		Tap("key1jump");
+		Assert.Equal(power == 1, cc.velocity.y > 13);
+		Host.Frame();
+		Tap("key1jump");
+		Assert.True(cc.velocity.y < 13);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -440,6 +449,7 @@ public class PlayerTests : Game
 		Tap("key1jump");
 		Host.Run(1.1f);
 		Assert.Equal(grows ? 0 : need, ph.experience);
+		Assert.Equal(grows ? 0 : need, PlayerPrefs.GetInt("experience"));
 		Assert.Equal(grows ? "getScale " + type : "", Got(got));
 	}
 

@@ -66,7 +66,8 @@ public class QuestTests : Game
 	[Fact]
 	public void GiverPastItsQuestTellsPostDialogue()
 	{
-		PlayerPrefs.SetInt("questNum", 3); PlayerPrefs.SetInt("questStage", 2); PlayerPrefs.SetInt("acorn", 1);
+		// A later quest has begun.
+		PlayerPrefs.SetInt("questNum", 5); PlayerPrefs.SetInt("questStage", 1); PlayerPrefs.SetInt("acorn", 1);
 		GUIText box = Talk();
 		Assert.Equal("Thanks again", box.text);
 		Assert.True(GameObject.Find("npc").transform.localScale.x < 0);
@@ -74,7 +75,7 @@ public class QuestTests : Game
 		Host.Run(0.2f);
 		Assert.False(box.enabled);
 		Assert.Null(GameObject.Find("reward(Clone)"));
-		Assert.Equal(new[] { 3, 2 }, Prefs("questNum questStage"));
+		Assert.Equal(new[] { 5, 1 }, Prefs("questNum questStage"));
 	}
 
 	[Fact]
@@ -134,20 +135,23 @@ public class QuestTests : Game
 	public void QuestPiecesGoOnceProgressIsPast()
 	{
 		PlayerPrefs.SetInt("questNum", 3); PlayerPrefs.SetInt("questStage", 3);
-		Player(-20);
+		// The player starts inside t0, which is past.
+		Player(10);
 		int[] ids = { 3, 3, 2, 4 }, stages = { 2, 3, 9, 0 };
 		for (int i = 0; i < 4; i++)
 		{
 			questItem q = Add<questItem>(Make("i" + i));
 			Box(q.gameObject, 1);
 			q.questId = ids[i]; q.questStage = stages[i];
-			questTrigger t = Add<questTrigger>(Make("t" + i));
+			questTrigger t = Add<questTrigger>(Make("t" + i, null, 10 * i + 10));
+			Box(t.gameObject, 2);
 			t.questId = ids[i]; t.questStage = stages[i]; t.canReuse = i != 3;
 		}
 		Host.Frame();
 		Assert.Equal("i1 i3 t0 t1 t2 t3", Alive("i0 i1 i2 i3 t0 t1 t2 t3"));
 		Host.Run(0.3f);
 		Assert.Equal("t1 t3", Alive("t0 t1 t2 t3"));
+		Assert.Equal(new[] { 3, 3 }, Prefs("questNum questStage"));
 		GameObject.Find("t1").SendMessage("alreadyUsed");
 		GameObject.Find("t3").SendMessage("alreadyUsed");
 		Host.Frame();
@@ -166,6 +170,7 @@ public class QuestTests : Game
 		Add<CharacterController>(deer); Host.Prefab(deer);
 		Host.Frame();
 		Walk(p, 0);
+		Host.Run(0.3f);
 		Assert.Equal(new[] { 1, 5, 1 }, Prefs("bridgeCrossed questNum questStage"));
 		Assert.Null(GameObject.Find("bridge"));
 		Walk(p, 10);
@@ -451,6 +456,18 @@ public class QuestTests : Game
 		Assert.True(f == null);
 	}
 
+	[Fact]
+	public void FawnPatrolsAgainOnceThePlayerIsFar()
+	{
+		GameObject p = Player(14.5f); Ground();
+		GameObject f = Fawn(0);
+		Host.Run(1.1f);
+		Assert.Equal(9, f.GetComponent<CharacterController>().velocity.x, 1);
+		p.transform.position = new Vector3(f.transform.position.x - 20, 1, 0);
+		Host.Run(5);
+		Assert.InRange(f.GetComponent<CharacterController>().velocity.x, -4.01f, 4.01f);
+	}
+
 	static objectHealth Breakable(string name, int items, bool limit, int dropLimit = 0)
 	{
 		GameObject go = Make(name, null, 0, 3);
@@ -619,10 +636,20 @@ public class QuestTests : Game
 		Add<witchFireball>(ball).impactParticle = Prefab("smoke");
 		ball.SendMessage("getTarget", p);
 		ball.SendMessage("returnTo", witch);
+		// A second ball at a mark level with the witch flies straight at it.
+		GameObject flat = Make("flat", witch);
+		Add<AudioSource>(flat);
+		Add<CharacterController>(flat).isTrigger = true;
+		Add<witchFireball>(flat);
+		flat.SendMessage("getTarget", Make("mark", null, -20, 5));
 		Host.Run(0.25f);
 		Assert.Equal(0.275f, ball.transform.localScale.x, 2);
 		Host.Run(0.25f);
 		Assert.Null(ball.transform.parent);
+		Assert.True(flat != null);
+		Assert.InRange(flat.transform.position.x, 0, 9.5f);
+		Assert.Equal(5, flat.transform.position.y, 3);
+		Object.Destroy(flat);
 		Walk(p, -20, 40);
 		Host.Run(0.5f);
 		Vector3 at = ball.transform.position;

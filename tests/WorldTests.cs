@@ -59,7 +59,8 @@ public class WorldTests : Game
 		PlayerPrefs.SetFloat("lastPosX", 50);
 		PlayerPrefs.SetFloat("lastPosY", 2);
 		PlayerPrefs.SetInt("saveCount", 100);
-		mainTerrain t = Terrain("orchard-entrance01", "orchard-save-large01", "orchard-common-large02", "orchard-exit01", "cliff-entrance01");
+		string[] blocks = { "orchard-entrance01", "orchard-save-large01", "orchard-common-large02", "orchard-exit01", "cliff-entrance01", "cliff-common-large01" };
+		mainTerrain t = Terrain(blocks);
 
 		Assert.Equal("orchard-entrance01", Spawn(t, 3));
 		Assert.Equal("orchard-common-large02", Spawn(t, 4));
@@ -74,6 +75,10 @@ public class WorldTests : Game
 		Assert.Equal("cliff", PlayerPrefs.GetString("currentBiome"));
 		Assert.InRange(PlayerPrefs.GetInt("biomeCount"), 18, 23);
 		Assert.Equal("cliff-entrance01", Spawn(t, 6));
+		// The level loaded again goes on in the cliffs past their entrance.
+		UnityEngine.Object.Destroy(t.gameObject);
+		Host.Frame();
+		Assert.Equal("cliff-common-large01", Spawn(Terrain(blocks), 7));
 	}
 
 	[Fact]
@@ -377,6 +382,9 @@ public class WorldTests : Game
 		GameObject lift = Make("lift");
 		Add<BoxCollider>(lift).isTrigger = true;
 		Add<platformMover>(lift);
+		GameObject low = Make("low", null, 3, -10);
+		Add<BoxCollider>(low).isTrigger = true;
+		Add<platformMover>(low);
 		GameObject deer = Make("Player", null, 0, 1);
 		deer.tag = "Player";
 		Add<CharacterController>(deer);
@@ -404,6 +412,12 @@ public class WorldTests : Game
 		Host.Frame();
 		Assert.Null(deer.transform.parent);
 		Assert.Equal("getScale 2", Got(deer));
+		// Left behind, the lift no longer takes the rider off a lower platform.
+		deer.transform.position = new Vector3(3, -9.4f, 0);
+		Host.Frame();
+		Assert.Equal(low.transform, deer.transform.parent);
+		deer.transform.position = new Vector3(3, 5, 0);
+		Host.Frame();
 
 		// Made solid and rising 1 a second, it keeps a rider that falls onto it standing on its top.
 		Add<BoxCollider>(lift);
