@@ -317,13 +317,39 @@ public class optionsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the highlight to row 1, with the colours updatePos gives it.
+    /// Resets the highlight to row 1. Colours here match what updatePos gives when controllerPos is
+    /// 1.
     /// </summary>
     public virtual void turnOnOptions()
     {
         usingOptions = true;
         controllerPos = 1;
-        updatePos();
+        if (canShadow)
+        {
+            shadows.guiText.color = new Vector4(1f, 1f, 1f, 1f);
+            shadowBox.guiTexture.color = new Vector4(0.5f, 0.5f, 0.5f, 0.5f);
+        }
+        else
+        {
+            shadows.guiText.color = new Vector4(0.5f, 0.5f, 0.5f, 0.5f);
+            shadowBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.25f);
+        }
+        dof.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        dofBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        bloom.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        bloomBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        sunshafts.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        sunshaftsBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        contrast.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        contrastBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        vignette.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        vignetteBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        grain.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        grainBox.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        volumeText.guiText.color = new Vector4(0.25f, 0.25f, 0.25f, 0.5f);
+        volumeBg.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        volumeSlider.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
+        back.guiTexture.color = new Vector4(0.25f, 0.25f, 0.25f, 0.125f);
         guiTexture.enabled = true;
         shadows.enabled = true;
         shadowBox.enabled = true;

@@ -116,6 +116,7 @@ public class mainTerrain : MonoBehaviour
 		altarCount = PlayerPrefs.GetInt("altarCount");
 		// A biome restored part-way keeps the length it was rolled with, so no second entrance comes.
 		origBiomeCount = PlayerPrefs.HasKey("origBiomeCount") ? PlayerPrefs.GetInt("origBiomeCount") : biomeCount;
+		PlayerPrefs.SetInt("origBiomeCount", origBiomeCount);
 		// When no biome is saved, the last enabled use* flag wins, since each check overwrites the
 		// one before it.
 		if (currentBiome == string.Empty)

@@ -63,9 +63,13 @@ public class WorldTests : Game
 		mainTerrain t = Terrain(blocks);
 
 		Assert.Equal("orchard-entrance01", Spawn(t, 3));
+		// The level loaded again goes on past the entrance, in this biome as in the next.
+		UnityEngine.Object.Destroy(t.gameObject);
+		Host.Frame();
+		t = Terrain(blocks);
 		Assert.Equal("orchard-common-large02", Spawn(t, 4));
 		Assert.Equal("orchard-exit01", Spawn(t, 5));
-		Transform exit = t.transform.GetChild(2);
+		Transform exit = t.transform.GetChild(1);
 		Assert.Equal(new Vector3(75, 4, 0), exit.position);
 		Assert.Equal(80f, PlayerPrefs.GetFloat("lastPosX"));
 		Assert.Equal(5f, PlayerPrefs.GetFloat("lastPosY"));
@@ -75,7 +79,6 @@ public class WorldTests : Game
 		Assert.Equal("cliff", PlayerPrefs.GetString("currentBiome"));
 		Assert.InRange(PlayerPrefs.GetInt("biomeCount"), 18, 23);
 		Assert.Equal("cliff-entrance01", Spawn(t, 6));
-		// The level loaded again goes on in the cliffs past their entrance.
 		UnityEngine.Object.Destroy(t.gameObject);
 		Host.Frame();
 		Assert.Equal("cliff-common-large01", Spawn(Terrain(blocks), 7));
