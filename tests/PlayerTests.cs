@@ -50,7 +50,7 @@ public class PlayerTests : Game
 	static void Hold(string button, float seconds) { Input.SetButton(button, true); Host.Run(seconds); }
 
 	[Fact]
-	public void Job09_RunAndJumpOnlyAfterTheStartDelay()
+	public void RunAndJumpOnlyAfterTheStartDelay()
 	{
 		Scene();
 		Hold("key1right", 4.2f);
@@ -71,7 +71,7 @@ public class PlayerTests : Game
 	}
 
 	[Fact]
-	public void Job10_DashHitsWhatItTouchesSpendsEnergyAndShieldsThePlayer()
+	public void DashHitsWhatItTouchesSpendsEnergyAndShieldsThePlayer()
 	{
 		PlayerPrefs.SetInt("dashPower", 1);
 		Scene();
@@ -97,7 +97,7 @@ public class PlayerTests : Game
 	}
 
 	[Fact]
-	public void Job11_ItemsFromTheInventoryBoostAndProtect()
+	public void ItemsFromTheInventoryBoostAndProtect()
 	{
 		Scene();
 		Go();
@@ -115,7 +115,7 @@ public class PlayerTests : Game
 	}
 
 	[Fact]
-	public void Job12_VitalsLoadDrainRefillRegenerateAndSave()
+	public void VitalsLoadDrainRefillRegenerateAndSave()
 	{
 		Scene();
 		PlayerPrefs.SetInt("health", 6); PlayerPrefs.SetFloat("hunger", 3); PlayerPrefs.SetFloat("energy", 4); PlayerPrefs.SetInt("experience", 5);
