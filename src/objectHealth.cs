@@ -46,17 +46,17 @@ public class objectHealth : MonoBehaviour
 	public virtual void  reduceHealth ( int  amount  ){
 		health -= amount;
 		if (health <= 0) {
-			var temp = 0;
+			var luck = 0;
 			// The "luck" preference adds extra drops, but only when the drop limit is in use.
 			if (useDropLimit)
-				temp = PlayerPrefs.GetInt("luck");
+				luck = PlayerPrefs.GetInt("luck");
 			else
-				temp = 0;
+				luck = 0;
 			// Once alreadyUsed has been called, the object drops nothing at all, including luck
 			// bonuses.
 			if (cantUse && useDropLimit) {
 				dropLimit = 0;
-				temp = 0;
+				luck = 0;
 			}
 			// The collider is disabled first so the object cannot be hit again during its final
 			// frame.
@@ -66,7 +66,7 @@ public class objectHealth : MonoBehaviour
 			var i = 0;
 			// When itemDrop is empty, the loop still runs but spawns nothing. Each drop is
 			// launched sideways up to 14 and upward 10 to 22.
-			for (; i < dropLimit + temp; i++) {
+			for (; i < dropLimit + luck; i++) {
 				if (itemDrop.Length > 0) {
 					var randVel = new Vector3(Random.Range(-14f, 14f), Random.Range(10f, 22f), 0);
 					var randItem = Random.Range(0, itemDrop.Length);
