@@ -20,8 +20,8 @@ public class parallax : MonoBehaviour
 	
 	public virtual void  Update (){
 		if (canScroll) {
-			var scalarr = transform.position.x + scrollSpeed * Time.deltaTime;
-			transform.position = new Vector3(scalarr, transform.position.y, transform.position.z);
+			var newX = transform.position.x + scrollSpeed * Time.deltaTime;
+			transform.position = new Vector3(newX, transform.position.y, transform.position.z);
 		}
 		if (target != null)
 			if (!lockY) {
