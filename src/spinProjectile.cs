@@ -11,7 +11,7 @@ public class spinProjectile : MonoBehaviour
 
 	public virtual void  Update (){
 		// The object spins around its z axis, turning speed degrees each second.
-		var scalarr = transform.eulerAngles.z + speed * Time.deltaTime;
-		transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, scalarr);
+		var angleZ = transform.eulerAngles.z + speed * Time.deltaTime;
+		transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, angleZ);
 	}
 }
