@@ -63,16 +63,16 @@ public class sun : MonoBehaviour
 				// every 4000 seconds, yet lerping from the current height approaches 20 much
 				// sooner.
 				goTime += Time.deltaTime / (speed / 3);
-				var scalarr = Mathf.Lerp(transform.localPosition.y, 20, goTime);
-				transform.localPosition = new Vector3(transform.localPosition.x, scalarr, transform.localPosition.z);
+				var newY = Mathf.Lerp(transform.localPosition.y, 20, goTime);
+				transform.localPosition = new Vector3(transform.localPosition.x, newY, transform.localPosition.z);
 			}
 		if (doingNight)
 			if (Time.timeScale > 0) {
 				goTime -= Time.deltaTime / speed;
 				// Setting lerps toward -20 while goTime shrinks from 1. goTime can go below 0, and
 				// Lerp clamps it.
-				var scalarr = Mathf.Lerp(-20, transform.localPosition.y, goTime);
-				transform.localPosition = new Vector3(transform.localPosition.x, scalarr, transform.localPosition.z);
+				var newY = Mathf.Lerp(-20, transform.localPosition.y, goTime);
+				transform.localPosition = new Vector3(transform.localPosition.x, newY, transform.localPosition.z);
 			}
 		if (changeSize) {
 			// Scale grows as the body sinks. At y = 20 the scale is 10, and at y = -20 it is 30.
