@@ -18,11 +18,11 @@ public class sun : MonoBehaviour
 
 	public virtual void  Start (){
 		if (!invert) {
-			var temp = PlayerPrefs.GetFloat("sunPos");
+			var savedY = PlayerPrefs.GetFloat("sunPos");
 			// A saved position of 0 counts as nothing saved, so a body stored at exactly y = 0
 			// keeps its scene position.
-			if (temp != 0) {
-				transform.localPosition = new Vector3(transform.localPosition.x, temp, transform.localPosition.z);
+			if (savedY != 0) {
+				transform.localPosition = new Vector3(transform.localPosition.x, savedY, transform.localPosition.z);
 			}
 			goTime = PlayerPrefs.GetFloat("sunGoTime");
 			var dayBool = PlayerPrefs.GetString("sunDay");
@@ -38,9 +38,9 @@ public class sun : MonoBehaviour
 			if (nightBool == "False")
 				doingNight = false;
 		} else {
-			var temp = PlayerPrefs.GetFloat("moonPos");
-			if (temp != 0) {
-				transform.localPosition = new Vector3(transform.localPosition.x, temp, transform.localPosition.z);
+			var savedY = PlayerPrefs.GetFloat("moonPos");
+			if (savedY != 0) {
+				transform.localPosition = new Vector3(transform.localPosition.x, savedY, transform.localPosition.z);
 			}
 			goTime = PlayerPrefs.GetFloat("moonGoTime");
 			var dayBool = PlayerPrefs.GetString("moonDay");
