@@ -54,7 +54,7 @@ public class questItem : MonoBehaviour
         if (other.tag == "Player" && canPickup == true || other.tag == "invisible" && canPickup == true)
         {
             canPickup = false;
-            GameObject item = GameObject.Find("GUI");
+            GameObject gui = GameObject.Find("GUI");
             PlayerPrefs.SetInt(itemName, 1);
 
             // Screen position divided by size gives 0–1 viewport coordinates for the GUI texture
