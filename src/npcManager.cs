@@ -103,8 +103,8 @@ public class npcManager : MonoBehaviour
         // below.
         if (itemIsCommon == true)
         {
-            GameObject item = GameObject.Find("GUI");
-            item.BroadcastMessage("checkForCommon", requiredItem, SendMessageOptions.DontRequireReceiver);
+            GameObject gui = GameObject.Find("GUI");
+            gui.BroadcastMessage("checkForCommon", requiredItem, SendMessageOptions.DontRequireReceiver);
         }
 
         if (canTalk == true)
