@@ -17,17 +17,15 @@ public class stars : MonoBehaviour
 	public virtual void  Update (){
 		if (doingDay)
 			if (renderer.material.color.a > 0) {
-				var a = renderer.material.color.a - Time.deltaTime / speed;
-				var alpha = renderer.material.color;
-				alpha.a = a;
-				renderer.material.color = alpha;
+				var color = renderer.material.color;
+				color.a = renderer.material.color.a - Time.deltaTime / speed;
+				renderer.material.color = color;
 			}
 		if (doingNight)
 			if (renderer.material.color.a < 0.5f) {
-				var a = renderer.material.color.a + Time.deltaTime / speed;
-				var alpha = renderer.material.color;
-				alpha.a = a;
-				renderer.material.color = alpha;
+				var color = renderer.material.color;
+				color.a = renderer.material.color.a + Time.deltaTime / speed;
+				renderer.material.color = color;
 			}
 	}
 	
