@@ -20,10 +20,9 @@ public class objectFader : MonoBehaviour
 	/// The material begins fully transparent and stays hidden for startDelay seconds.
 	/// </summary>
 	public virtual IEnumerator  Start (){
-		var a = 0;
-		var alpha = renderer.material.color;
-		alpha.a = a;
-		renderer.material.color = alpha;
+		var color = renderer.material.color;
+		color.a = 0;
+		renderer.material.color = color;
 		yield return new WaitForSeconds (startDelay);
 		fadeIn = true;
 	}
@@ -32,20 +31,18 @@ public class objectFader : MonoBehaviour
 		if (fadeIn) {
 			// With the default fadeTime of 2, alpha rises 0.5 per second, so it hits the 0.5 cap
 			// in 1 second.
-			var a = renderer.material.color.a + Time.deltaTime / fadeTime;
-			var alpha = renderer.material.color;
-			alpha.a = a;
-			renderer.material.color = alpha;
+			var color = renderer.material.color;
+			color.a = renderer.material.color.a + Time.deltaTime / fadeTime;
+			renderer.material.color = color;
 			if (renderer.material.color.a >= 0.5f) {
 				fadeIn = false;
 				StartCoroutine(doFadeOut());
 			}
 		}
 		if (fadeOut) {
-			var a = renderer.material.color.a - Time.deltaTime / fadeTime;
-			var alpha = renderer.material.color;
-			alpha.a = a;
-			renderer.material.color = alpha;
+			var color = renderer.material.color;
+			color.a = renderer.material.color.a - Time.deltaTime / fadeTime;
+			renderer.material.color = color;
 			if (renderer.material.color.a <= 0) {
 				fadeOut = false;
 				// A looping fader stays hidden for timeOffScreen seconds before fading in again;
