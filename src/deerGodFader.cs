@@ -31,10 +31,9 @@ public class deerGodFader : MonoBehaviour
 		// Resets time scale so the fades, which use Time.deltaTime, still run after a paused
 		// scene.
 		Time.timeScale = 1f;
-		float num = 0.5f;
 		Color color = guiTexture.color;
-		float num2 = color.a = num;
-		Color color2 = guiTexture.color = color;
+		color.a = 0.5f;
+		guiTexture.color = color;
 	}
 
 	public virtual void Update()
@@ -42,10 +41,9 @@ public class deerGodFader : MonoBehaviour
 		if (fadeIn)
 		{
 			// Alpha falls 0.2 per second, so from 0.5 it reaches 0 in 2.5 seconds.
-			float num = guiTexture.color.a - Time.deltaTime / 5f;
 			Color color = guiTexture.color;
-			float num2 = color.a = num;
-			Color color2 = guiTexture.color = color;
+			color.a = guiTexture.color.a - Time.deltaTime / 5f;
+			guiTexture.color = color;
 			if (!(guiTexture.color.a > 0f))
 			{
 				fadeIn = false;
@@ -54,10 +52,9 @@ public class deerGodFader : MonoBehaviour
 		}
 		if (fadeOut)
 		{
-			float num3 = guiTexture.color.a + Time.deltaTime / 5f;
-			Color color3 = guiTexture.color;
-			float num4 = color3.a = num3;
-			Color color4 = guiTexture.color = color3;
+			Color color = guiTexture.color;
+			color.a = guiTexture.color.a + Time.deltaTime / 5f;
+			guiTexture.color = color;
 			if (!(guiTexture.color.a < 0.5f))
 			{
 				fadeOut = false;
