@@ -37,17 +37,15 @@ public class guiFader : MonoBehaviour
 	{
 		if (!isText)
 		{
-			float num = 0f;
 			Color color = guiTexture.color;
-			float num2 = color.a = num;
-			Color color2 = guiTexture.color = color;
+			color.a = 0f;
+			guiTexture.color = color;
 		}
 		else
 		{
-			float num3 = 0f;
-			Color color3 = guiText.color;
-			float num4 = color3.a = num3;
-			Color color4 = guiText.color = color3;
+			Color color = guiText.color;
+			color.a = 0f;
+			guiText.color = color;
 		}
 		yield return new WaitForSeconds(startDelay);
 		fadeIn = true;
@@ -61,10 +59,9 @@ public class guiFader : MonoBehaviour
 			{
 				// Alpha rises fadeSpeed / 2 per second: at fadeSpeed 1 a texture needs 1 second to
 				// reach 0.5, a text 2 seconds to reach 1.
-				float num = guiTexture.color.a + Time.deltaTime / 2f * fadeSpeed;
 				Color color = guiTexture.color;
-				float num2 = color.a = num;
-				Color color2 = guiTexture.color = color;
+				color.a = guiTexture.color.a + Time.deltaTime / 2f * fadeSpeed;
+				guiTexture.color = color;
 				if (!(guiTexture.color.a < 0.5f))
 				{
 					fadeIn = false;
@@ -73,10 +70,9 @@ public class guiFader : MonoBehaviour
 			}
 			else
 			{
-				float num3 = guiText.color.a + Time.deltaTime / 2f * fadeSpeed;
-				Color color3 = guiText.color;
-				float num4 = color3.a = num3;
-				Color color4 = guiText.color = color3;
+				Color color = guiText.color;
+				color.a = guiText.color.a + Time.deltaTime / 2f * fadeSpeed;
+				guiText.color = color;
 				if (!(guiText.color.a < 1f))
 				{
 					fadeIn = false;
@@ -88,10 +84,9 @@ public class guiFader : MonoBehaviour
 		{
 			if (!isText)
 			{
-				float num5 = guiTexture.color.a - Time.deltaTime / 2f * fadeSpeed;
-				Color color5 = guiTexture.color;
-				float num6 = color5.a = num5;
-				Color color6 = guiTexture.color = color5;
+				Color color = guiTexture.color;
+				color.a = guiTexture.color.a - Time.deltaTime / 2f * fadeSpeed;
+				guiTexture.color = color;
 				if (!(guiTexture.color.a > 0f))
 				{
 					fadeOut = false;
@@ -100,10 +95,9 @@ public class guiFader : MonoBehaviour
 			}
 			else
 			{
-				float num7 = guiText.color.a - Time.deltaTime / 2f * fadeSpeed;
-				Color color7 = guiText.color;
-				float num8 = color7.a = num7;
-				Color color8 = guiText.color = color7;
+				Color color = guiText.color;
+				color.a = guiText.color.a - Time.deltaTime / 2f * fadeSpeed;
+				guiText.color = color;
 				if (!(guiText.color.a > 0f))
 				{
 					fadeOut = false;
