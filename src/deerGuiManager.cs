@@ -69,25 +69,21 @@ public class deerGuiManager : MonoBehaviour
 		{
 			// Integer health reaches a float field, so this divides as float: health 7 gives scale
 			// 0.7 and x = 0.215 + 0.35 = 0.565.
-			float num = healthAmount / 10;
 			Vector3 localScale = healthBar.transform.localScale;
-			float num2 = localScale.x = num;
-			Vector3 vector = healthBar.transform.localScale = localScale;
-			float num3 = 0.215f + healthBar.transform.localScale.x / 2;
+			localScale.x = healthAmount / 10;
+			healthBar.transform.localScale = localScale;
 			Vector3 localPosition = healthBar.transform.localPosition;
-			float num4 = localPosition.x = num3;
-			Vector3 vector2 = healthBar.transform.localPosition = localPosition;
+			localPosition.x = 0.215f + healthBar.transform.localScale.x / 2;
+			healthBar.transform.localPosition = localPosition;
 		}
 		else
 		{
-			int num5 = 0;
-			Vector3 localScale2 = healthBar.transform.localScale;
-			float num6 = localScale2.x = num5;
-			Vector3 vector3 = healthBar.transform.localScale = localScale2;
-			float num7 = 0.215f;
-			Vector3 localPosition2 = healthBar.transform.localPosition;
-			float num8 = localPosition2.x = num7;
-			Vector3 vector4 = healthBar.transform.localPosition = localPosition2;
+			Vector3 localScale = healthBar.transform.localScale;
+			localScale.x = 0;
+			healthBar.transform.localScale = localScale;
+			Vector3 localPosition = healthBar.transform.localPosition;
+			localPosition.x = 0.215f;
+			healthBar.transform.localPosition = localPosition;
 		}
 	}
 
@@ -99,25 +95,21 @@ public class deerGuiManager : MonoBehaviour
 		hungerAmount = hunger;
 		if (hungerAmount >= 0)
 		{
-			float num = hungerAmount / 10;
 			Vector3 localScale = hungerBar.transform.localScale;
-			float num2 = localScale.x = num;
-			Vector3 vector = hungerBar.transform.localScale = localScale;
-			float num3 = 0.215f + hungerBar.transform.localScale.x / 2;
+			localScale.x = hungerAmount / 10;
+			hungerBar.transform.localScale = localScale;
 			Vector3 localPosition = hungerBar.transform.localPosition;
-			float num4 = localPosition.x = num3;
-			Vector3 vector2 = hungerBar.transform.localPosition = localPosition;
+			localPosition.x = 0.215f + hungerBar.transform.localScale.x / 2;
+			hungerBar.transform.localPosition = localPosition;
 		}
 		else
 		{
-			int num5 = 0;
-			Vector3 localScale2 = hungerBar.transform.localScale;
-			float num6 = localScale2.x = num5;
-			Vector3 vector3 = hungerBar.transform.localScale = localScale2;
-			float num7 = 0.215f;
-			Vector3 localPosition2 = hungerBar.transform.localPosition;
-			float num8 = localPosition2.x = num7;
-			Vector3 vector4 = hungerBar.transform.localPosition = localPosition2;
+			Vector3 localScale = hungerBar.transform.localScale;
+			localScale.x = 0;
+			hungerBar.transform.localScale = localScale;
+			Vector3 localPosition = hungerBar.transform.localPosition;
+			localPosition.x = 0.215f;
+			hungerBar.transform.localPosition = localPosition;
 		}
 	}
 
@@ -129,25 +121,21 @@ public class deerGuiManager : MonoBehaviour
 		energyAmount = energy;
 		if (energyAmount >= 0)
 		{
-			float num = energyAmount / 10;
 			Vector3 localScale = energyBar.transform.localScale;
-			float num2 = localScale.x = num;
-			Vector3 vector = energyBar.transform.localScale = localScale;
-			float num3 = 0.215f + energyBar.transform.localScale.x / 2;
+			localScale.x = energyAmount / 10;
+			energyBar.transform.localScale = localScale;
 			Vector3 localPosition = energyBar.transform.localPosition;
-			float num4 = localPosition.x = num3;
-			Vector3 vector2 = energyBar.transform.localPosition = localPosition;
+			localPosition.x = 0.215f + energyBar.transform.localScale.x / 2;
+			energyBar.transform.localPosition = localPosition;
 		}
 		else
 		{
-			int num5 = 0;
-			Vector3 localScale2 = energyBar.transform.localScale;
-			float num6 = localScale2.x = num5;
-			Vector3 vector3 = energyBar.transform.localScale = localScale2;
-			float num7 = 0.215f;
-			Vector3 localPosition2 = energyBar.transform.localPosition;
-			float num8 = localPosition2.x = num7;
-			Vector3 vector4 = energyBar.transform.localPosition = localPosition2;
+			Vector3 localScale = energyBar.transform.localScale;
+			localScale.x = 0;
+			energyBar.transform.localScale = localScale;
+			Vector3 localPosition = energyBar.transform.localPosition;
+			localPosition.x = 0.215f;
+			energyBar.transform.localPosition = localPosition;
 		}
 	}
 
