@@ -141,56 +141,56 @@ public class deerGuiManager : MonoBehaviour
 
 	/// <summary>
 	/// Picks one of ten icons by experience, with band widths scaled by deerType + 1. For deerType
-	/// 1, num is 2, so exp 30 falls in 24 to 44 and shows icon 1. Reaching 100 * num shows the last
+	/// 1, bandScale is 2, so exp 30 falls in 24 to 44 and shows icon 1. Reaching 100 * bandScale shows the last
 	/// icon and starts a reset.
 	/// </summary>
 	public virtual void updateExp(int exp)
 	{
-		int num = PlayerPrefs.GetInt("deerType");
-		num++;
+		int bandScale = PlayerPrefs.GetInt("deerType");
+		bandScale++;
 		// deerType 4 or higher leaves the icon unchanged.
-		if (num < 5)
+		if (bandScale < 5)
 		{
 			expAmount = exp;
-			// Each band has integer bounds: for num 2, exp 23 lies between 22 and 24 and matches
+			// Each band has integer bounds: for bandScale 2, exp 23 lies between 22 and 24 and matches
 			// no band, so the icon keeps its old texture.
-			if (expAmount >= 0 * num && expAmount <= 11 * num)
+			if (expAmount >= 0 * bandScale && expAmount <= 11 * bandScale)
 			{
 				guiTexture.texture = invTextures[0];
 			}
-			if (expAmount >= 12 * num && expAmount <= 22 * num)
+			if (expAmount >= 12 * bandScale && expAmount <= 22 * bandScale)
 			{
 				guiTexture.texture = invTextures[1];
 			}
-			if (expAmount >= 23 * num && expAmount <= 33 * num)
+			if (expAmount >= 23 * bandScale && expAmount <= 33 * bandScale)
 			{
 				guiTexture.texture = invTextures[2];
 			}
-			if (expAmount >= 34 * num && expAmount <= 44 * num)
+			if (expAmount >= 34 * bandScale && expAmount <= 44 * bandScale)
 			{
 				guiTexture.texture = invTextures[3];
 			}
-			if (expAmount >= 45 * num && expAmount <= 55 * num)
+			if (expAmount >= 45 * bandScale && expAmount <= 55 * bandScale)
 			{
 				guiTexture.texture = invTextures[4];
 			}
-			if (expAmount >= 56 * num && expAmount <= 66 * num)
+			if (expAmount >= 56 * bandScale && expAmount <= 66 * bandScale)
 			{
 				guiTexture.texture = invTextures[5];
 			}
-			if (expAmount >= 67 * num && expAmount <= 77 * num)
+			if (expAmount >= 67 * bandScale && expAmount <= 77 * bandScale)
 			{
 				guiTexture.texture = invTextures[6];
 			}
-			if (expAmount >= 78 * num && expAmount <= 88 * num)
+			if (expAmount >= 78 * bandScale && expAmount <= 88 * bandScale)
 			{
 				guiTexture.texture = invTextures[7];
 			}
-			if (expAmount >= 89 * num && expAmount <= 99 * num)
+			if (expAmount >= 89 * bandScale && expAmount <= 99 * bandScale)
 			{
 				guiTexture.texture = invTextures[8];
 			}
-			if (expAmount >= 100 * num)
+			if (expAmount >= 100 * bandScale)
 			{
 				guiTexture.texture = invTextures[9];
 				StartCoroutine_Auto(resetExp());
