@@ -49,12 +49,10 @@ public class gameplaySelector : MonoBehaviour
 	{
 		// slotId and slotAmount hold one entry per slot, indexed 0 to 5, while assignSlot counts
 		// from 1.
-		Array array = new Array();
-		array.Add(0, 0, 0, 0, 0, 0);
-		slotId = array;
-		Array array2 = new Array();
-		array2.Add(0, 0, 0, 0, 0, 0);
-		slotAmount = array2;
+		slotId = new Array();
+		slotId.Add(0, 0, 0, 0, 0, 0);
+		slotAmount = new Array();
+		slotAmount.Add(0, 0, 0, 0, 0, 0);
 		player = GameObject.Find("Player");
 		reincarnationType = PlayerPrefs.GetInt("reincarnationType");
 	}
@@ -73,55 +71,49 @@ public class gameplaySelector : MonoBehaviour
 			if (Input.GetKeyDown("1"))
 			{
 				assignSlot = 1;
-				float x = slots[0].transform.position.x;
 				Vector3 position = selector.transform.position;
-				float num = position.x = x;
-				Vector3 vector = selector.transform.position = position;
+				position.x = slots[0].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			if (Input.GetKeyDown("2"))
 			{
 				assignSlot = 2;
-				float x2 = slots[1].transform.position.x;
-				Vector3 position2 = selector.transform.position;
-				float num2 = position2.x = x2;
-				Vector3 vector2 = selector.transform.position = position2;
+				Vector3 position = selector.transform.position;
+				position.x = slots[1].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			if (Input.GetKeyDown("3"))
 			{
 				assignSlot = 3;
-				float x3 = slots[2].transform.position.x;
-				Vector3 position3 = selector.transform.position;
-				float num3 = position3.x = x3;
-				Vector3 vector3 = selector.transform.position = position3;
+				Vector3 position = selector.transform.position;
+				position.x = slots[2].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			if (Input.GetKeyDown("4"))
 			{
 				assignSlot = 4;
-				float x4 = slots[3].transform.position.x;
-				Vector3 position4 = selector.transform.position;
-				float num4 = position4.x = x4;
-				Vector3 vector4 = selector.transform.position = position4;
+				Vector3 position = selector.transform.position;
+				position.x = slots[3].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			if (Input.GetKeyDown("5"))
 			{
 				assignSlot = 5;
-				float x5 = slots[4].transform.position.x;
-				Vector3 position5 = selector.transform.position;
-				float num5 = position5.x = x5;
-				Vector3 vector5 = selector.transform.position = position5;
+				Vector3 position = selector.transform.position;
+				position.x = slots[4].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			if (Input.GetKeyDown("6"))
 			{
 				assignSlot = 6;
-				float x6 = slots[5].transform.position.x;
-				Vector3 position6 = selector.transform.position;
-				float num6 = position6.x = x6;
-				Vector3 vector6 = selector.transform.position = position6;
+				Vector3 position = selector.transform.position;
+				position.x = slots[5].transform.position.x;
+				selector.transform.position = position;
 				resetBar();
 			}
 			// Bumpers stop at the ends and do not wrap, but still bring the bar back into view.
@@ -130,10 +122,9 @@ public class gameplaySelector : MonoBehaviour
 				if (assignSlot > 1)
 				{
 					assignSlot--;
-					float x7 = slots[assignSlot - 1].transform.position.x;
-					Vector3 position7 = selector.transform.position;
-					float num7 = position7.x = x7;
-					Vector3 vector7 = selector.transform.position = position7;
+					Vector3 position = selector.transform.position;
+					position.x = slots[assignSlot - 1].transform.position.x;
+					selector.transform.position = position;
 				}
 				resetBar();
 			}
@@ -142,10 +133,9 @@ public class gameplaySelector : MonoBehaviour
 				if (assignSlot < 6)
 				{
 					assignSlot++;
-					float x8 = slots[assignSlot - 1].transform.position.x;
-					Vector3 position8 = selector.transform.position;
-					float num8 = position8.x = x8;
-					Vector3 vector8 = selector.transform.position = position8;
+					Vector3 position = selector.transform.position;
+					position.x = slots[assignSlot - 1].transform.position.x;
+					selector.transform.position = position;
 				}
 				resetBar();
 			}
@@ -156,10 +146,9 @@ public class gameplaySelector : MonoBehaviour
 		if (counter > 3f)
 		{
 			goTime += Time.deltaTime;
-			float y = Mathf.Lerp(transform.position.y, -0.1f, goTime);
-			Vector3 position9 = transform.position;
-			float num9 = position9.y = y;
-			Vector3 vector9 = transform.position = position9;
+			Vector3 position = transform.position;
+			position.y = Mathf.Lerp(transform.position.y, -0.1f, goTime);
+			transform.position = position;
 		}
 		// The mobile button mirrors the selected slot's icon every frame.
 		mobilePowerButton.texture = slots[assignSlot - 1].texture;
@@ -170,10 +159,9 @@ public class gameplaySelector : MonoBehaviour
 	/// </summary>
 	public virtual void resetBar()
 	{
-		float num = 0.045f;
 		Vector3 position = transform.position;
-		float num2 = position.y = num;
-		Vector3 vector = transform.position = position;
+		position.y = 0.045f;
+		transform.position = position;
 		counter = 0f;
 		goTime = 0f;
 	}
@@ -185,10 +173,9 @@ public class gameplaySelector : MonoBehaviour
 	{
 		slotId[(int)param.x] = param.y;
 		slotAmount[(int)param.x] = param.z;
-		float num = param.z;
-		if (num > 1)
+		if (param.z > 1)
 		{
-			amounts[(int)param.x].guiText.text = ((object)slotAmount[(int)param.x]).ToString();
+			amounts[(int)param.x].guiText.text = slotAmount[(int)param.x].ToString();
 		}
 		else
 		{
@@ -204,55 +191,49 @@ public class gameplaySelector : MonoBehaviour
 		if (name == "slot1")
 		{
 			assignSlot = 1;
-			float x = slots[0].transform.position.x;
 			Vector3 position = selector.transform.position;
-			float num = position.x = x;
-			Vector3 vector = selector.transform.position = position;
+			position.x = slots[0].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 		if (name == "slot2")
 		{
 			assignSlot = 2;
-			float x2 = slots[1].transform.position.x;
-			Vector3 position2 = selector.transform.position;
-			float num2 = position2.x = x2;
-			Vector3 vector2 = selector.transform.position = position2;
+			Vector3 position = selector.transform.position;
+			position.x = slots[1].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 		if (name == "slot3")
 		{
 			assignSlot = 3;
-			float x3 = slots[2].transform.position.x;
-			Vector3 position3 = selector.transform.position;
-			float num3 = position3.x = x3;
-			Vector3 vector3 = selector.transform.position = position3;
+			Vector3 position = selector.transform.position;
+			position.x = slots[2].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 		if (name == "slot4")
 		{
 			assignSlot = 4;
-			float x4 = slots[3].transform.position.x;
-			Vector3 position4 = selector.transform.position;
-			float num4 = position4.x = x4;
-			Vector3 vector4 = selector.transform.position = position4;
+			Vector3 position = selector.transform.position;
+			position.x = slots[3].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 		if (name == "slot5")
 		{
 			assignSlot = 5;
-			float x5 = slots[4].transform.position.x;
-			Vector3 position5 = selector.transform.position;
-			float num5 = position5.x = x5;
-			Vector3 vector5 = selector.transform.position = position5;
+			Vector3 position = selector.transform.position;
+			position.x = slots[4].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 		if (name == "slot6")
 		{
 			assignSlot = 6;
-			float x6 = slots[5].transform.position.x;
-			Vector3 position6 = selector.transform.position;
-			float num6 = position6.x = x6;
-			Vector3 vector6 = selector.transform.position = position6;
+			Vector3 position = selector.transform.position;
+			position.x = slots[5].transform.position.x;
+			selector.transform.position = position;
 			resetBar();
 		}
 	}
