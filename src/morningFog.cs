@@ -16,10 +16,10 @@ public class morningFog : MonoBehaviour
 
     public morningFog()
     {
-        fogMin = (float)35;
-        fogMax = (float)120;
+        fogMin = 35f;
+        fogMax = 120f;
         removeFog = true;
-        fogAmount = (float)120;
+        fogAmount = 120f;
     }
 
     public virtual void Start()

@@ -16,8 +16,8 @@ public class musicManager : MonoBehaviour
 
     public musicManager()
     {
-        startDelay = (float)8;
-        songDelay = (float)8;
+        startDelay = 8f;
+        songDelay = 8f;
     }
 
     /// <summary>
@@ -48,13 +48,13 @@ public class musicManager : MonoBehaviour
     public virtual void playNewSong()
     {
         int num;
-        num = UnityEngine.Random.Range(0, ((Array)songs).Length);
+        num = UnityEngine.Random.Range(0, songs.Length);
         // Redraws by recursion until a different song comes up, unless there is only one song. An
         // empty array makes the index access throw.
         if (songs[num] != currentSong || songs.Length == 1)
         {
             print(RuntimeServices.op_Addition("Song Chosen: ", songs[num].name));
-            counter = (float)0;
+            counter = 0f;
             currentSong = songs[num];
             songLength = currentSong.length+songDelay;
             canPlay = true;
