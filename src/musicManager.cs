@@ -47,15 +47,15 @@ public class musicManager : MonoBehaviour
 
     public virtual void playNewSong()
     {
-        int num;
-        num = UnityEngine.Random.Range(0, songs.Length);
+        int songIndex;
+        songIndex = UnityEngine.Random.Range(0, songs.Length);
         // Redraws by recursion until a different song comes up, unless there is only one song. An
         // empty array makes the index access throw.
-        if (songs[num] != currentSong || songs.Length == 1)
+        if (songs[songIndex] != currentSong || songs.Length == 1)
         {
-            print(RuntimeServices.op_Addition("Song Chosen: ", songs[num].name));
+            print(RuntimeServices.op_Addition("Song Chosen: ", songs[songIndex].name));
             counter = 0f;
-            currentSong = songs[num];
+            currentSong = songs[songIndex];
             songLength = currentSong.length+songDelay;
             canPlay = true;
             audio.clip = currentSong;
