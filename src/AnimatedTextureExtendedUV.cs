@@ -34,7 +34,7 @@ public class AnimatedTextureExtendedUV : MonoBehaviour
         index %= totalCells;
         Vector2 size;
         // Size of one cell in UV space; a 4 by 4 sheet gives 0.25 by 0.25.
-        size = new Vector2((float)1/colCount, (float)1/rowCount);
+        size = new Vector2(1f/colCount, 1f/rowCount);
         int uIndex;
         int vIndex;
         uIndex = (index%colCount);
