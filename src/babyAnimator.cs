@@ -40,7 +40,7 @@ public class babyAnimator : MonoBehaviour
 		if(speed < 0)
 			speed = speed * -1f;
 			
-		int i2;
+		int frame;
 		
 		if(controller.isGrounded == false){
 			// Rising uses the first half of the jump textures and falling uses the second half;
@@ -49,9 +49,9 @@ public class babyAnimator : MonoBehaviour
 				jumpCounter = jumpCounter + (Time.deltaTime * 12);
 								
 				if(jumpCounter < jumpTextures.Length/2){
-					i2 = Mathf.FloorToInt(jumpCounter);
+					frame = Mathf.FloorToInt(jumpCounter);
 
-					renderer.material.mainTexture = jumpTextures[i2];
+					renderer.material.mainTexture = jumpTextures[frame];
 				}
 			}				
 		}
@@ -61,10 +61,10 @@ public class babyAnimator : MonoBehaviour
 				fallCounter = fallCounter + (Time.deltaTime * 12);
 				
 				if(fallCounter < jumpTextures.Length/2){
-					i2 = Mathf.FloorToInt(fallCounter);
+					frame = Mathf.FloorToInt(fallCounter);
 					
 					// The offset puts the index in the second half, the falling frames.
-					renderer.material.mainTexture = jumpTextures[i2 + jumpTextures.Length/2];
+					renderer.material.mainTexture = jumpTextures[frame + jumpTextures.Length/2];
 				}
 			}
 		}
