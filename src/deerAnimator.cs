@@ -21,18 +21,18 @@ public class deerAnimator : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var c = controller.velocity.x;
+		var speed = controller.velocity.x;
 		// Only the magnitude of x velocity matters, so negative speed is made positive.
-		if (!(c >= 0))
+		if (!(speed >= 0))
 		{
-			c *= -1;
+			speed *= -1;
 		}
 		if (canWalk)
 		{
 			// Walk advance scales with speed: at speed 4 and frameRate 8, counter gains 16 per
 			// second.
-			counter += Time.deltaTime * c * (frameRate / 2);
-			if ((c == 0) && canIdle)
+			counter += Time.deltaTime * speed * (frameRate / 2);
+			if ((speed == 0) && canIdle)
 			{
 				counter += Time.deltaTime * frameRate;
 				// Frame i is shown once counter has passed it; the last idle frame index is never
@@ -53,7 +53,7 @@ public class deerAnimator : MonoBehaviour
 				}
 			}
 			// Speeds between 0 and 0.1 advance the counter but show no walk frame.
-			if (!(c <= 0.1f))
+			if (!(speed <= 0.1f))
 			{
 				if (!(counter >= walkTextures.Length) && !(counter <= i))
 				{
