@@ -30,15 +30,15 @@ public class hurtTrigger : MonoBehaviour
 		if (other.tag == "Player" && canHurt || other.tag == "invisible" && canHurt) {
 			other.BroadcastMessage("OnDamage", 1, SendMessageOptions.DontRequireReceiver);
 			cam.BroadcastMessage("startShaking", 0.33f, SendMessageOptions.DontRequireReceiver);
-			var blooed = new Vector3();
+			var bloodPosition = new Vector3();
 			// With a parent, the blood spawns midway between the parent and the victim, not midway
 			// between this trigger and the victim.
 			if (transform.parent != null)
-				blooed = ((transform.parent.transform.position + other.transform.position) / 2);
+				bloodPosition = ((transform.parent.transform.position + other.transform.position) / 2);
 			else
-				blooed = ((transform.position + other.transform.position) / 2);
+				bloodPosition = ((transform.position + other.transform.position) / 2);
 			if (blood != null)
-				Instantiate(blood, blooed, Quaternion.Euler(0,0,0));
+				Instantiate(blood, bloodPosition, Quaternion.Euler(0,0,0));
 			canHurt = false;
 			counter = 0;
 		}
@@ -46,13 +46,13 @@ public class hurtTrigger : MonoBehaviour
 		// as the player.
 		if (other.tag == "Enemy" && canHurt || other.tag == "Friendly" && canHurt) {
 			other.BroadcastMessage("gotHit", 1, SendMessageOptions.DontRequireReceiver);
-			var blooed1 = new Vector3();
+			var bloodPosition = new Vector3();
 			if (transform.parent != null)
-				blooed1 = ((transform.parent.transform.position + other.transform.position) / 2);
+				bloodPosition = ((transform.parent.transform.position + other.transform.position) / 2);
 			else
-				blooed1 = ((transform.position + other.transform.position) / 2);
+				bloodPosition = ((transform.position + other.transform.position) / 2);
 			if (blood != null)
-				Instantiate(blood, blooed1, Quaternion.Euler(0,0,0));
+				Instantiate(blood, bloodPosition, Quaternion.Euler(0,0,0));
 			canHurt = false;
 			counter = 0;
 		}
