@@ -49,9 +49,8 @@ public class elderDeer : MonoBehaviour
 		// The player object may be replaced, so it is searched for again when lost.
 		if (target == null) findPlayer();
 		{
-			var depth = 0.5f;
 			var pos = transform.position;
-			pos.z = depth;
+			pos.z = 0.5f;
 			transform.position = pos;
 		}
 		// onPatrol is never set true here, so the patrol branch runs only if another script sets
@@ -79,9 +78,8 @@ public class elderDeer : MonoBehaviour
 			{
 				if (transform.localScale.x != -origX)
 				{
-					var scaleX = -origX;
 					var scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = -origX;
 					transform.localScale = scale;
 				}
 			}
@@ -89,9 +87,8 @@ public class elderDeer : MonoBehaviour
 			{
 				if (transform.localScale.x != origX)
 				{
-					var scaleX = origX;
 					var scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = origX;
 					transform.localScale = scale;
 				}
 			}
@@ -143,9 +140,8 @@ public class elderDeer : MonoBehaviour
 			{
 				if (transform.localScale.x != -origX)
 				{
-					var scaleX = -origX;
 					var scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = -origX;
 					transform.localScale = scale;
 				}
 			}
@@ -153,9 +149,8 @@ public class elderDeer : MonoBehaviour
 			{
 				if (transform.localScale.x != origX)
 				{
-					var scaleX = origX;
 					var scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = origX;
 					transform.localScale = scale;
 				}
 			}
