@@ -48,9 +48,8 @@ public class femaleDeer : MonoBehaviour
 		{
 			if (transform.localScale.x != -2.5f)
 			{
-				var scaleX = -2.5f;
 				var scale = transform.localScale;
-				scale.x = scaleX;
+				scale.x = -2.5f;
 				transform.localScale = scale;
 			}
 		}
@@ -58,9 +57,8 @@ public class femaleDeer : MonoBehaviour
 		{
 			if (transform.localScale.x != 2.5f)
 			{
-				var scaleX = 2.5f;
 				var scale = transform.localScale;
-				scale.x = scaleX;
+				scale.x = 2.5f;
 				transform.localScale = scale;
 			}
 		}
@@ -71,10 +69,9 @@ public class femaleDeer : MonoBehaviour
 				distance = Vector3.Distance(target.transform.position, transform.position);
 			}
 			{
-				var depth = 0.5f;
 				var pos = transform.position;
 				// Pinned to depth 0.5 every frame so the side-scroller layering stays fixed.
-				pos.z = depth;
+				pos.z = 0.5f;
 				transform.position = pos;
 			}
 			if (onPatrol)
@@ -142,16 +139,14 @@ public class femaleDeer : MonoBehaviour
 					vel = new Vector3(0, 0, 0);
 					if (!(transform.position.x <= target.transform.position.x))
 					{
-						var scaleX = -2.5f;
 						var scale = transform.localScale;
-						scale.x = scaleX;
+						scale.x = -2.5f;
 						transform.localScale = scale;
 					}
 					if (!(transform.position.x >= target.transform.position.x))
 					{
-						var scaleX = 2.5f;
 						var scale = transform.localScale;
-						scale.x = scaleX;
+						scale.x = 2.5f;
 						transform.localScale = scale;
 					}
 					loveCounter += Time.deltaTime;
