@@ -30,25 +30,21 @@ public class heart : MonoBehaviour
 		if (!isFinished)
 		{
 			{
-				var depth = -0.5f;
 				var pos = transform.position;
-				float scaleX;
 				Vector3 scale;
-				pos.z = depth;
+				pos.z = -0.5f;
 				transform.position = pos;
 				// Mirrors the parent's facing so the heart flips with the doe.
 				if (!(transform.parent.localScale.x >= 0))
 				{
-					scaleX = -0.75f;
 					scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = -0.75f;
 					transform.localScale = scale;
 				}
 				else
 				{
-					scaleX = 0.75f;
 					scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = 0.75f;
 					transform.localScale = scale;
 				}
 			}
