@@ -31,24 +31,20 @@ public class learnElder : MonoBehaviour
 		if (!isFinished)
 		{
 			{
-				var depth = -0.5f;
 				var pos = transform.position;
-				float scaleX;
 				Vector3 scale;
-				pos.z = depth;
+				pos.z = -0.5f;
 				transform.position = pos;
 				if (!(transform.parent.localScale.x >= 0))
 				{
-					scaleX = -0.25f;
 					scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = -0.25f;
 					transform.localScale = scale;
 				}
 				else
 				{
-					scaleX = 0.25f;
 					scale = transform.localScale;
-					scale.x = scaleX;
+					scale.x = 0.25f;
 					transform.localScale = scale;
 				}
 			}
