@@ -21,7 +21,7 @@ public class femaleDeer : MonoBehaviour
 	private Vector3 oldVel;
 	private Vector3 vel;
 	private Vector3 origPos;
-	private bool lavender;
+	private bool walkingLeft;
 	private bool canLove = true;
 
     public virtual void Start()
@@ -62,7 +62,7 @@ public class femaleDeer : MonoBehaviour
 				transform.localScale = scale;
 			}
 		}
-		if (!lavender)
+		if (!walkingLeft)
 		{
 			if (target != null)
 			{
@@ -205,7 +205,7 @@ public class femaleDeer : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator goLeft()
 	{
-		lavender = true;
+		walkingLeft = true;
 		oldVel = controller.velocity;
 		vel = new Vector3(-4, 0, 0);
 		goTime = 0;
@@ -213,7 +213,7 @@ public class femaleDeer : MonoBehaviour
 		oldVel = controller.velocity;
 		vel = new Vector3(0, 0, 0);
 		goTime = 0;
-		lavender = false;
+		walkingLeft = false;
 	}
 
 	/// <summary>
