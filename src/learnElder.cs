@@ -172,7 +172,7 @@ public class learnElder : MonoBehaviour
 		// Quest progress is saved before the power, whatever elder this is.
 		PlayerPrefs.SetInt("questNum", questId);
 		PlayerPrefs.SetInt("questStage", questStage);
-		var eq = false;
+		var used = false;
 		// Tells the parent elder to stop offering talk.
 		SendMessageUpwards("finished", SendMessageOptions.DontRequireReceiver);
 		var cam = GameObject.Find("001 - Camera/Gameplay Camera");
@@ -184,30 +184,30 @@ public class learnElder : MonoBehaviour
 		v3.z = 0;
 		Instantiate(learnGUI, v3, Quaternion.Euler(0, 0, 0));
 		var tl = (GUIText) Instantiate(learnText, new Vector3(0.5f, 0.15f, 0), Quaternion.Euler(0, 0, 0));
-		// eq makes only the first set flag apply if several are set.
-		if (firstElder && !eq)
+		// used makes only the first set flag apply if several are set.
+		if (firstElder && !used)
 		{
 			tl.guiText.text = "Learned Double Jump";
 			PlayerPrefs.SetInt("jumpPower", 1);
-			eq = true;
+			used = true;
 		}
-		if (secondElder && !eq)
+		if (secondElder && !used)
 		{
 			tl.guiText.text = "Learned Dash";
 			PlayerPrefs.SetInt("dashPower", 1);
-			eq = true;
+			used = true;
 		}
-		if (thirdElder && !eq)
+		if (thirdElder && !used)
 		{
 			tl.guiText.text = "Learned Razor Hoof";
 			PlayerPrefs.SetInt("razorPower", 1);
-			eq = true;
+			used = true;
 		}
-		if (fourthElder && !eq)
+		if (fourthElder && !used)
 		{
 			tl.guiText.text = "Learned Piercing Antler";
 			PlayerPrefs.SetInt("antlerPower", 1);
-			eq = true;
+			used = true;
 		}
 		// target comes from playerTarget; it stays null if the player never entered the elder's
 		// trigger.
