@@ -176,13 +176,13 @@ public class learnElder : MonoBehaviour
 		// Tells the parent elder to stop offering talk.
 		SendMessageUpwards("finished", SendMessageOptions.DontRequireReceiver);
 		var cam = GameObject.Find("001 - Camera/Gameplay Camera");
-		var v3 = cam.camera.WorldToScreenPoint(transform.position);
+		var screenPos = cam.camera.WorldToScreenPoint(transform.position);
 		// Screen position is divided by screen size to get the 0 to 1 viewport coordinates the GUI
 		// element uses.
-		v3.x = v3.x / Screen.width;
-		v3.y = v3.y / Screen.height;
-		v3.z = 0;
-		Instantiate(learnGUI, v3, Quaternion.Euler(0, 0, 0));
+		screenPos.x = screenPos.x / Screen.width;
+		screenPos.y = screenPos.y / Screen.height;
+		screenPos.z = 0;
+		Instantiate(learnGUI, screenPos, Quaternion.Euler(0, 0, 0));
 		var tl = (GUIText) Instantiate(learnText, new Vector3(0.5f, 0.15f, 0), Quaternion.Euler(0, 0, 0));
 		// used makes only the first set flag apply if several are set.
 		if (firstElder && !used)
