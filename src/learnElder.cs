@@ -183,29 +183,29 @@ public class learnElder : MonoBehaviour
 		screenPos.y = screenPos.y / Screen.height;
 		screenPos.z = 0;
 		Instantiate(learnGUI, screenPos, Quaternion.Euler(0, 0, 0));
-		var tl = (GUIText) Instantiate(learnText, new Vector3(0.5f, 0.15f, 0), Quaternion.Euler(0, 0, 0));
+		var learnedText = (GUIText) Instantiate(learnText, new Vector3(0.5f, 0.15f, 0), Quaternion.Euler(0, 0, 0));
 		// used makes only the first set flag apply if several are set.
 		if (firstElder && !used)
 		{
-			tl.guiText.text = "Learned Double Jump";
+			learnedText.guiText.text = "Learned Double Jump";
 			PlayerPrefs.SetInt("jumpPower", 1);
 			used = true;
 		}
 		if (secondElder && !used)
 		{
-			tl.guiText.text = "Learned Dash";
+			learnedText.guiText.text = "Learned Dash";
 			PlayerPrefs.SetInt("dashPower", 1);
 			used = true;
 		}
 		if (thirdElder && !used)
 		{
-			tl.guiText.text = "Learned Razor Hoof";
+			learnedText.guiText.text = "Learned Razor Hoof";
 			PlayerPrefs.SetInt("razorPower", 1);
 			used = true;
 		}
 		if (fourthElder && !used)
 		{
-			tl.guiText.text = "Learned Piercing Antler";
+			learnedText.guiText.text = "Learned Piercing Antler";
 			PlayerPrefs.SetInt("antlerPower", 1);
 			used = true;
 		}
