@@ -119,7 +119,7 @@ public class learnSkill : MonoBehaviour
         GameObject gameObject;
         Vector3 vector;
         GUIText gUIText;
-        GameObject gameObject2;
+        GameObject gui;
         // used lets only the first matching skill through. The order is double jump
         // (beginningElder only), then dash, razor, antler. If none match, no pref is written and
         // the text keeps the prefab's own wording.
@@ -161,8 +161,8 @@ public class learnSkill : MonoBehaviour
         // target comes only from playerTarget, which must have been called before the shrine
         // finishes.
         target.SendMessage("addPower", SendMessageOptions.DontRequireReceiver);
-        gameObject2 = UnityEngine.GameObject.Find("GUI");
-        gameObject2.BroadcastMessage("updateSkills", SendMessageOptions.DontRequireReceiver);
+        gui = UnityEngine.GameObject.Find("GUI");
+        gui.BroadcastMessage("updateSkills", SendMessageOptions.DontRequireReceiver);
     }
 
     public virtual void alreadyUsed()
