@@ -116,7 +116,7 @@ public class learnSkill : MonoBehaviour
     public virtual void learnedSkill()
     {
         bool used;
-        GameObject gameObject;
+        GameObject cam;
         Vector3 vector;
         GUIText gUIText;
         GameObject gui;
@@ -125,8 +125,8 @@ public class learnSkill : MonoBehaviour
         // the text keeps the prefab's own wording.
         used = false;
         SendMessageUpwards("finished", SendMessageOptions.DontRequireReceiver);
-        gameObject = UnityEngine.GameObject.Find("001 - Camera/Gameplay Camera");
-        vector = gameObject.camera.WorldToScreenPoint(transform.position);
+        cam = UnityEngine.GameObject.Find("001 - Camera/Gameplay Camera");
+        vector = cam.camera.WorldToScreenPoint(transform.position);
         // Converts pixels to the 0..1 viewport space a GUITexture is positioned in; x 480 on a
         // 960-wide screen gives 0.5.
         vector.x = vector.x/Screen.width;
