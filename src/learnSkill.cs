@@ -117,7 +117,7 @@ public class learnSkill : MonoBehaviour
     {
         bool used;
         GameObject cam;
-        Vector3 vector;
+        Vector3 screenPos;
         GUIText gUIText;
         GameObject gui;
         // used lets only the first matching skill through. The order is double jump
@@ -126,13 +126,13 @@ public class learnSkill : MonoBehaviour
         used = false;
         SendMessageUpwards("finished", SendMessageOptions.DontRequireReceiver);
         cam = UnityEngine.GameObject.Find("001 - Camera/Gameplay Camera");
-        vector = cam.camera.WorldToScreenPoint(transform.position);
+        screenPos = cam.camera.WorldToScreenPoint(transform.position);
         // Converts pixels to the 0..1 viewport space a GUITexture is positioned in; x 480 on a
         // 960-wide screen gives 0.5.
-        vector.x = vector.x/Screen.width;
-        vector.y = vector.y/Screen.height;
-        vector.z = 0f;
-        UnityEngine.Object.Instantiate(learnGUI, vector, Quaternion.Euler(0f, 0f, 0f));
+        screenPos.x = screenPos.x/Screen.width;
+        screenPos.y = screenPos.y/Screen.height;
+        screenPos.z = 0f;
+        UnityEngine.Object.Instantiate(learnGUI, screenPos, Quaternion.Euler(0f, 0f, 0f));
         gUIText = (GUIText)UnityEngine.Object.Instantiate(learnText, new Vector3(0.5f, 0.15f, 0f), Quaternion.Euler(0f, 0f, 0f));
         if (beginningElder && !used)
         {
