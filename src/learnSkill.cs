@@ -118,7 +118,7 @@ public class learnSkill : MonoBehaviour
         bool used;
         GameObject cam;
         Vector3 screenPos;
-        GUIText gUIText;
+        GUIText learnedText;
         GameObject gui;
         // used lets only the first matching skill through. The order is double jump
         // (beginningElder only), then dash, razor, antler. If none match, no pref is written and
@@ -133,28 +133,28 @@ public class learnSkill : MonoBehaviour
         screenPos.y = screenPos.y/Screen.height;
         screenPos.z = 0f;
         UnityEngine.Object.Instantiate(learnGUI, screenPos, Quaternion.Euler(0f, 0f, 0f));
-        gUIText = (GUIText)UnityEngine.Object.Instantiate(learnText, new Vector3(0.5f, 0.15f, 0f), Quaternion.Euler(0f, 0f, 0f));
+        learnedText = (GUIText)UnityEngine.Object.Instantiate(learnText, new Vector3(0.5f, 0.15f, 0f), Quaternion.Euler(0f, 0f, 0f));
         if (beginningElder && !used)
         {
-            gUIText.guiText.text = "Learned Double Jump";
+            learnedText.guiText.text = "Learned Double Jump";
             PlayerPrefs.SetInt("jumpPower", 1);
             used = true;
         }
         if ((PlayerPrefs.GetInt("dashPower") == 0 && !used))
         {
-            gUIText.guiText.text = "Learned Dash";
+            learnedText.guiText.text = "Learned Dash";
             PlayerPrefs.SetInt("dashPower", 1);
             used = true;
         }
         if ((PlayerPrefs.GetInt("razorPower") == 0 && !used))
         {
-            gUIText.guiText.text = "Learned Razor Hoof";
+            learnedText.guiText.text = "Learned Razor Hoof";
             PlayerPrefs.SetInt("razorPower", 1);
             used = true;
         }
         if ((PlayerPrefs.GetInt("antlerPower") == 0 && !used))
         {
-            gUIText.guiText.text = "Learned Piercing Antler";
+            learnedText.guiText.text = "Learned Piercing Antler";
             PlayerPrefs.SetInt("antlerPower", 1);
             used = true;
         }
