@@ -156,9 +156,9 @@ public class karmaManager : MonoBehaviour
 		// Bar width scales with karma, so 100 karma gives a width of 0.1325; 0 gives a zero-width
 		// bar.
 		float barWidth = .001325f * darkKarma;
-		Vector3 temp = darkBar.transform.localScale;
-		temp.x = barWidth;
-		darkBar.transform.localScale = temp;
+		Vector3 barScale = darkBar.transform.localScale;
+		barScale.x = barWidth;
+		darkBar.transform.localScale = barScale;
 		// The dark bar's center is shifted left by half its width, so its right edge stays pinned
 		// at -0.015 while it grows leftward.
 		float pos = -0.015f - darkBar.transform.localScale.x/2;
@@ -168,9 +168,9 @@ public class karmaManager : MonoBehaviour
 		
 		//lightBar
 		barWidth = .001325f * lightKarma;
-		temp = lightBar.transform.localScale;
-		temp.x = barWidth;
-		lightBar.transform.localScale = temp;
+		barScale = lightBar.transform.localScale;
+		barScale.x = barWidth;
+		lightBar.transform.localScale = barScale;
 		// The light bar's center is shifted right by half its width, so its left edge stays pinned
 		// at 0.012 while it grows rightward.
 		pos = 0.012f+ lightBar.transform.localScale.x/2;
