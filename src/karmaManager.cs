@@ -162,9 +162,9 @@ public class karmaManager : MonoBehaviour
 		// The dark bar's center is shifted left by half its width, so its right edge stays pinned
 		// at -0.015 while it grows leftward.
 		float pos = -0.015f - darkBar.transform.localScale.x/2;
-		Vector3 temp2 = darkBar.transform.localPosition;
-		temp2.x = pos;
-		darkBar.transform.localPosition = temp2;
+		Vector3 barPosition = darkBar.transform.localPosition;
+		barPosition.x = pos;
+		darkBar.transform.localPosition = barPosition;
 		
 		//lightBar
 		barWidth = .001325f * lightKarma;
@@ -174,9 +174,9 @@ public class karmaManager : MonoBehaviour
 		// The light bar's center is shifted right by half its width, so its left edge stays pinned
 		// at 0.012 while it grows rightward.
 		pos = 0.012f+ lightBar.transform.localScale.x/2;
-		temp2 = lightBar.transform.localPosition;
-		temp2.x = pos;
-		lightBar.transform.localPosition = temp2;
+		barPosition = lightBar.transform.localPosition;
+		barPosition.x = pos;
+		lightBar.transform.localPosition = barPosition;
 		
 	}
 	
