@@ -97,18 +97,14 @@ public class iceandfireball : MonoBehaviour
 		}
 
 	    if(goingRight){
-			float x = speed * 1.5f;
 			Vector3 velocity = rigidbody.velocity;
-			System.Single velocityX = x;
-			velocity.x = velocityX;
+			velocity.x = speed * 1.5f;
 			rigidbody.velocity = velocity;
 	    }
 
 	    if(goingLeft){
-			float x = -speed * 1.5f;
 			Vector3 velocity = rigidbody.velocity;
-			System.Single velocityX = x;
-			velocity.x = velocityX;
+			velocity.x = -speed * 1.5f;
 			rigidbody.velocity = velocity;
 	    }
 	}
@@ -127,10 +123,8 @@ public class iceandfireball : MonoBehaviour
 		rigidbody.useGravity = true;
 
 	    // A small upward push before gravity takes over.
-	    int x = 1;
 	    Vector3 velocity = rigidbody.velocity;
-	    System.Single velocityY = x;
-	    velocity.y = velocityY;
+	    velocity.y = 1;
 	    rigidbody.velocity = velocity;
 
 	    if(transform.parent.transform.localScale.x > 0){
