@@ -47,7 +47,7 @@ public class weatherGenerator : MonoBehaviour
         setSavedWeather();
         // About a one-in-three chance of weather right away; otherwise it arrives after a 2 to 3
         // minute wait.
-        weatherChance = UnityEngine.Random.Range((float)0, 100f);
+        weatherChance = UnityEngine.Random.Range(0f, 100f);
         if (!(weatherChance >= 33f))
         {
             forceStartWeather();
@@ -78,13 +78,13 @@ public class weatherGenerator : MonoBehaviour
         position.x = target.transform.position.x;
         transform.position = position;
         position2 = transform.position;
-        position2.y = target.transform.position.y + (float)5;
+        position2.y = target.transform.position.y + 5f;
         transform.position = position2;
         if (rainSoundOn)
         {
             // Fades at 0.5 per second, so going from 0 to full volume takes 2 seconds.
             rain.audio.volume = rain.audio.volume + Time.deltaTime/2;
-            if (!(rain.audio.volume < (float)1))
+            if (!(rain.audio.volume < 1f))
             {
                 rainSoundOn = false;
             }
@@ -92,7 +92,7 @@ public class weatherGenerator : MonoBehaviour
         if (rainSoundOff)
         {
             rain.audio.volume = rain.audio.volume - Time.deltaTime/2;
-            if (!(rain.audio.volume > (float)0))
+            if (!(rain.audio.volume > 0f))
             {
                 rainSoundOff = false;
             }
@@ -168,8 +168,8 @@ public class weatherGenerator : MonoBehaviour
         // The integer overload excludes the upper bound, so the wait is 120 to 179 seconds.
         yield return new WaitForSeconds(UnityEngine.Random.Range(120, 180));
         usingWeather = true;
-        windChance = UnityEngine.Random.Range((float)0, 100f);
-        thunderChance = UnityEngine.Random.Range((float)0, 100f);
+        windChance = UnityEngine.Random.Range(0f, 100f);
+        thunderChance = UnityEngine.Random.Range(0f, 100f);
         // Wind is used 30% of the time and thunder 50%, chosen independently.
         if ((!(windChance >= 30f)))
         {
@@ -195,8 +195,8 @@ public class weatherGenerator : MonoBehaviour
         float windChance;
         float thunderChance;
         usingWeather = true;
-        windChance = UnityEngine.Random.Range((float)0, 100f);
-        thunderChance = UnityEngine.Random.Range((float)0, 100f);
+        windChance = UnityEngine.Random.Range(0f, 100f);
+        thunderChance = UnityEngine.Random.Range(0f, 100f);
         if ((!(windChance >= 30f)))
         {
             useWind = true;
