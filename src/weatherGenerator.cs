@@ -66,7 +66,6 @@ public class weatherGenerator : MonoBehaviour
     public virtual void Update()
     {
         Vector3 position;
-        Vector3 position2;
         if (target == null)
         {
             // The player is looked up again whenever the reference is lost; the lines below assume
@@ -77,9 +76,9 @@ public class weatherGenerator : MonoBehaviour
         position = transform.position;
         position.x = target.transform.position.x;
         transform.position = position;
-        position2 = transform.position;
-        position2.y = target.transform.position.y + 5f;
-        transform.position = position2;
+        position = transform.position;
+        position.y = target.transform.position.y + 5f;
+        transform.position = position;
         if (rainSoundOn)
         {
             // Fades at 0.5 per second, so going from 0 to full volume takes 2 seconds.
