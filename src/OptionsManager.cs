@@ -121,10 +121,9 @@ public class optionsManager : MonoBehaviour
 
         // The slider's local x position is the stored volume value itself, so position and volume
         // share the -0.225 to 0.225 range.
-        float volumePosition = volumeSet;
-        Vector3 slider = volumeSlider.transform.localPosition;
-        slider.x = volumePosition;
-        volumeSlider.transform.localPosition = slider;
+        Vector3 sliderPos = volumeSlider.transform.localPosition;
+        sliderPos.x = volumeSet;
+        volumeSlider.transform.localPosition = sliderPos;
         // Seeding lastVolumePos here stops Update from rebroadcasting the loaded volume on its
         // first frame.
         lastVolumePos = volumeSlider.transform.localPosition.x;
@@ -189,27 +188,24 @@ public class optionsManager : MonoBehaviour
             {
                 // Each step moves the slider 0.045, so the 0.45-wide range has 10 steps; from
                 // 0.225, ten left presses reach -0.225.
-                float sliderPosX = volumeSlider.transform.localPosition.x - 0.045f;
-                Vector3 sliderArray = volumeSlider.transform.localPosition;
-                sliderArray.x = sliderPosX;
-                volumeSlider.transform.localPosition = sliderArray;
+                Vector3 sliderPos = volumeSlider.transform.localPosition;
+                sliderPos.x = volumeSlider.transform.localPosition.x - 0.045f;
+                volumeSlider.transform.localPosition = sliderPos;
             }
             if (Input.GetButtonDown("key1right") && (controllerPos == 8))
             {
-                float sliderPosX = volumeSlider.transform.localPosition.x + 0.045f;
-                Vector3 sliderArray = volumeSlider.transform.localPosition;
-                sliderArray.x = sliderPosX;
-                volumeSlider.transform.localPosition = sliderArray;
+                Vector3 sliderPos = volumeSlider.transform.localPosition;
+                sliderPos.x = volumeSlider.transform.localPosition.x + 0.045f;
+                volumeSlider.transform.localPosition = sliderPos;
             }
             if ((Input.GetAxis("p1horizontal") < 0) && canMoveLeft)
             {
                 canMoveLeft = false;
                 if (controllerPos == 8)
                 {
-                    float sliderPosX = volumeSlider.transform.localPosition.x - 0.045f;
-                    Vector3 sliderArray = volumeSlider.transform.localPosition;
-                    sliderArray.x = sliderPosX;
-                    volumeSlider.transform.localPosition = sliderArray;
+                    Vector3 sliderPos = volumeSlider.transform.localPosition;
+                    sliderPos.x = volumeSlider.transform.localPosition.x - 0.045f;
+                    volumeSlider.transform.localPosition = sliderPos;
                 }
             }
             if ((Input.GetAxis("p1horizontal") >= 0))
@@ -220,10 +216,9 @@ public class optionsManager : MonoBehaviour
                 canMoveRight = false;
                 if (controllerPos == 8)
                 {
-                    float sliderPosX = volumeSlider.transform.localPosition.x + 0.045f;
-                    Vector3 sliderArray = volumeSlider.transform.localPosition;
-                    sliderArray.x = sliderPosX;
-                    volumeSlider.transform.localPosition = sliderArray;
+                    Vector3 sliderPos = volumeSlider.transform.localPosition;
+                    sliderPos.x = volumeSlider.transform.localPosition.x + 0.045f;
+                    volumeSlider.transform.localPosition = sliderPos;
                 }
             }
             if ((Input.GetAxis("p1horizontal") <= 0))
@@ -233,17 +228,15 @@ public class optionsManager : MonoBehaviour
             // before the volume is saved or broadcast.
             if ((volumeSlider.transform.localPosition.x > 0.225f))
             {
-                float volumeXPos = 0.225f;
-                Vector3 sliderArray = volumeSlider.transform.localPosition;
-                sliderArray.x = volumeXPos;
-                volumeSlider.transform.localPosition = sliderArray;
+                Vector3 sliderPos = volumeSlider.transform.localPosition;
+                sliderPos.x = 0.225f;
+                volumeSlider.transform.localPosition = sliderPos;
             }
             if ((volumeSlider.transform.localPosition.x < -0.225f))
             {
-                float volumeXPos = -0.225f;
-                Vector3 sliderArray = volumeSlider.transform.localPosition;
-                sliderArray.x = volumeXPos;
-                volumeSlider.transform.localPosition = sliderArray;
+                Vector3 sliderPos = volumeSlider.transform.localPosition;
+                sliderPos.x = -0.225f;
+                volumeSlider.transform.localPosition = sliderPos;
             }
 
             volumePos = volumeSlider.transform.localPosition.x;
