@@ -36,8 +36,6 @@ public class menuManager : MonoBehaviour
 	public virtual  void  Start ()
 	{
 		
-		float temp = 60.0f;
-		
 		//code block off of saved progress
 		playerBlock = PlayerPrefs.GetInt("playerBlock");
 		// A playerBlock of -1 (set by newGame) or a missing key (read as 0) means there is no
@@ -55,7 +53,7 @@ public class menuManager : MonoBehaviour
 		
 		
 		// This sets the 60 fps frame rate.
-		Application.targetFrameRate = (int)temp;
+		Application.targetFrameRate = 60;
 		
 		//####### unfreeze time ########
 		Time.timeScale = 1;
