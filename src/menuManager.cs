@@ -336,12 +336,12 @@ public class menuManager : MonoBehaviour
     		
     	StreamWriter writer = null;
     	
-    	FileInfo t = new FileInfo(filePath+"/"+fileName);
+    	FileInfo saveFile = new FileInfo(filePath+"/"+fileName);
     	
    		// The old save is deleted and rewritten from scratch with three starting entries.
-   		t.Delete();
+   		saveFile.Delete();
     	
-    	writer = t.CreateText();
+    	writer = saveFile.CreateText();
     	
     	writer.WriteLine("<0><type>orchard-save-large01(Clone)</type><x>0</x><y>0</y><z>0</z></0>");
     	writer.WriteLine("<1><type>orchard-uncommon-large01(Clone)</type><x>37</x><y>0</y><z>0</z></1>");
