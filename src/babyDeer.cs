@@ -80,8 +80,7 @@ public class babyDeer : MonoBehaviour
 			if(transform.localScale.x != -origX)
 			{
 				Vector3 scale = transform.localScale;
-				System.Single scaleX = -origX;
-				scale.x = scaleX;
+				scale.x = -origX;
 				transform.localScale = scale;
 			}
 		}
@@ -91,8 +90,7 @@ public class babyDeer : MonoBehaviour
 			if(transform.localScale.x != origX)
 			{
 				Vector3 scale = transform.localScale;
-				System.Single scaleX = origX;
-				scale.x = scaleX;
+				scale.x = origX;
 				transform.localScale = scale;
 			}
 		}
@@ -101,8 +99,7 @@ public class babyDeer : MonoBehaviour
 		
 		// Pins depth to 0.5 so the 2D movement never drifts in z.
 		Vector3 position = transform.position;
-		System.Single positionZ = 0.5f;
-		position.z = positionZ;
+		position.z = 0.5f;
 		transform.position = position;
 		
 		if(onPatrol){
@@ -178,8 +175,7 @@ public class babyDeer : MonoBehaviour
                 if(target.transform.position.x > transform.position.x){
                     if(transform.localScale.x != origX){
                         Vector3 scale = transform.localScale;
-                        System.Single scaleX = origX;
-                        scale.x = scaleX;
+                        scale.x = origX;
                         transform.localScale = scale;
                     }                            
                 }
@@ -187,8 +183,7 @@ public class babyDeer : MonoBehaviour
                 if(target.transform.position.x < transform.position.x){
                     if(transform.localScale.x != -origX){
                         Vector3 scale = transform.localScale;
-                        System.Single scaleX = -origX;
-                        scale.x = scaleX;
+                        scale.x = -origX;
                         transform.localScale = scale;
                     }                        
                 }
