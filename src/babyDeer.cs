@@ -73,7 +73,7 @@ public class babyDeer : MonoBehaviour
 	}
 
 	public virtual void Update (){
-        int i;
+        int choice;
         
 		if(controller.velocity.x < 0)
 		{
@@ -108,11 +108,11 @@ public class babyDeer : MonoBehaviour
 			if(patrolCounter < 0){
 				 // Picks 0 for left, 1 for right, and 2-4 for idle, so it idles more often than it
 				 // walks. A second idle in a row plays the idle animation.
-				 i = Random.Range(0, 5);
+				 choice = Random.Range(0, 5);
 
 				patrolCounter = Random.Range(1.0f, 3.0f);
  
-				if(i == 0){
+				if(choice == 0){
                     idleCount = 0;
                     
 					dir = false;
@@ -122,7 +122,7 @@ public class babyDeer : MonoBehaviour
 					goTime = 0;
 				}
 				
-				if(i == 1){
+				if(choice == 1){
                     idleCount = 0;
                     
 					dir = true;
@@ -132,7 +132,7 @@ public class babyDeer : MonoBehaviour
 					goTime = 0;
 				}
 				
-				if(i == 2 || i == 3 || i == 4){
+				if(choice == 2 || choice == 3 || choice == 4){
                     idleCount ++;
                     
 					patrolCounter = Random.Range(1.5f, 4.0f);
