@@ -341,7 +341,6 @@ public class mainTerrain : MonoBehaviour
 		GameObject startPoint = default(GameObject);
 		GameObject endPoint = default(GameObject);
 		string xmlLine = default(string);
-		float zPosition = default(float);
 		Vector3 position = default(Vector3);
 		if (testBlock == null)
 		{
@@ -628,9 +627,8 @@ public class mainTerrain : MonoBehaviour
 				// The block is shifted so that its "Start Point" child sits on the previous end
 				// point, which joins the pieces; z is then pinned to 0.
 				newBlock.transform.position = lastEndPosition - startPoint.transform.localPosition;
-				zPosition = 0f;
 				position = newBlock.transform.position;
-				position.z = zPosition;
+				position.z = 0f;
 				newBlock.transform.position = position;
 				endPoint = newBlock.transform.Find("End Point").gameObject;
 				// The end point is also stored in player settings, so Start can resume the chain
@@ -664,9 +662,8 @@ public class mainTerrain : MonoBehaviour
 			newBlock.BroadcastMessage("receiveId", withId, SendMessageOptions.DontRequireReceiver);
 			startPoint = newBlock.transform.Find("Start Point").gameObject;
 			newBlock.transform.position = lastEndPosition - startPoint.transform.localPosition;
-			zPosition = 0f;
 			position = newBlock.transform.position;
-			position.z = zPosition;
+			position.z = 0f;
 			newBlock.transform.position = position;
 			endPoint = newBlock.transform.Find("End Point").gameObject;
 			lastEndPosition = endPoint.transform.position;
