@@ -639,7 +639,7 @@ public class mainTerrain : MonoBehaviour
 				// Builds a single save record of the form
 				// <id><type>name</type><x>..</x><y>..</y><z>..</z></id>, which is the format
 				// loadBlock parses.
-				xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("<", withId), "><type>"), ((Object)newBlock.transform).name.ToString()), "</type><x>");
+				xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("<", withId), "><type>"), newBlock.transform.name.ToString()), "</type><x>");
 				xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.x.ToString()), "</x><y>");
 				xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.y.ToString()), "</y><z>");
 				xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.z.ToString()), "</z></"), withId), ">");
@@ -669,7 +669,7 @@ public class mainTerrain : MonoBehaviour
 			lastEndPosition = endPoint.transform.position;
 			PlayerPrefs.SetFloat("lastPosX", endPoint.transform.position.x);
 			PlayerPrefs.SetFloat("lastPosY", endPoint.transform.position.y);
-			xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("<", withId), "><type>"), ((Object)newBlock.transform).name.ToString()), "</type><x>");
+			xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("<", withId), "><type>"), newBlock.transform.name.ToString()), "</type><x>");
 			xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.x.ToString()), "</x><y>");
 			xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.y.ToString()), "</y><z>");
 			xmlLine = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(xmlLine, newBlock.transform.position.z.ToString()), "</z></"), withId), ">");
@@ -1001,7 +1001,7 @@ public class mainTerrain : MonoBehaviour
 					altarCount += 5;
 					PlayerPrefs.SetInt("altarCount", altarCount);
 					PlayerPrefs.SetInt("questCount", questCount);
-					MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Found quest block: ", ((Object)result).name), " - Should spawn now!"));
+					MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Found quest block: ", result.name), " - Should spawn now!"));
 					return result;
 				}
 			}
