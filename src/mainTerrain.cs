@@ -730,8 +730,8 @@ public class mainTerrain : MonoBehaviour
 		// twice.
 		for (int j = 0; j < usedObjects.length; j++)
 		{
-			object obj = usedObjects[j];
-			if (RuntimeServices.EqualityOperator(obj, id))
+			object usedId = usedObjects[j];
+			if (RuntimeServices.EqualityOperator(usedId, id))
 			{
 				id = -1;
 				j = usedObjects.length;
@@ -764,8 +764,8 @@ public class mainTerrain : MonoBehaviour
 	{
 		for (int i = 0; i < usedObjects.length; i++)
 		{
-			object obj = usedObjects[i];
-			if (RuntimeServices.EqualityOperator(theId, obj))
+			object usedId = usedObjects[i];
+			if (RuntimeServices.EqualityOperator(theId, usedId))
 			{
 				usedObjects.RemoveAt(i);
 			}
