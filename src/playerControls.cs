@@ -132,28 +132,22 @@ public class playerControls : MonoBehaviour
             else
                 if (this.audio.isPlaying)
                     this.audio.Pause();
-            Vector3 vector;
-            Vector3 vector2;
-            Vector3 vector3;
-            Vector3 vector4;
+            Vector3 position;
             // When a downward ray hits nothing at all, the player is nudged 0.1 right and 0.25 up
             // every frame until one does.
             if (!Physics.Raycast(this.transform.position, -this.transform.up, out this.hit))
             {
-                float num = this.transform.position.x + 0.1f;
-                vector = this.transform.position;
-                vector.x = num;
-                this.transform.position = vector;
-                float num3 = this.transform.position.y + 0.25f;
-                vector2 = this.transform.position;
-                vector2.y = num3;
-                this.transform.position = vector2;
+                position = this.transform.position;
+                position.x = this.transform.position.x + 0.1f;
+                this.transform.position = position;
+                position = this.transform.position;
+                position.y = this.transform.position.y + 0.25f;
+                this.transform.position = position;
             }
             // The player stays pinned to z = 0.5 so movement remains on the 2D play plane.
-            float num1 = 0.5f;
-            vector3 = this.transform.position;
-            vector3.z = num1;
-            this.transform.position = vector3;
+            position = this.transform.position;
+            position.z = 0.5f;
+            this.transform.position = position;
             if (this.usingFeather)
             {
                 this.featherCounter += Time.deltaTime;
@@ -285,10 +279,9 @@ public class playerControls : MonoBehaviour
                 if (this.transform.parent != null)
                 {
                     this.transform.parent = null;
-                    float num6 = this.transform.position.y - 0.1f;
-                    vector4 = this.transform.position;
-                    vector4.y = num6;
-                    this.transform.position = vector4;
+                    position = this.transform.position;
+                    position.y = this.transform.position.y - 0.1f;
+                    this.transform.position = position;
                 }
             }
             if (!this.isAttacking)
