@@ -93,13 +93,13 @@ public class playerControls : MonoBehaviour
     {
         Input.multiTouchEnabled = true;
         GameObject cam = GameObject.Find("001 - Camera/Gameplay Camera");
-        cam.SendMessage("getTarget", (object) this.transform, SendMessageOptions.DontRequireReceiver);
+        cam.SendMessage("getTarget", this.transform, SendMessageOptions.DontRequireReceiver);
         this.origSpeed = this.runSpeed;
         this.controller = ((CharacterController) this.GetComponent(typeof(CharacterController)));
         // getSpeed receives the speed from before checkDeerStats runs.
         this.BroadcastMessage("getSpeed", this.runSpeed, SendMessageOptions.DontRequireReceiver);
         // Control, the Player tag, stats and powers are applied only after this 4.25 s delay.
-        yield return (object) new WaitForSeconds(4.25f);
+        yield return new WaitForSeconds(4.25f);
         this.getControl();
         this.transform.tag = "Player";
         this.checkDeerStats();
@@ -124,7 +124,7 @@ public class playerControls : MonoBehaviour
             // The running sound plays only when grounded and within 1 unit of full speed. With
             // runSpeed 14 that means |vx| > 13, so the slower water speed (14 / 3.5 = 4) keeps it
             // paused.
-            if ((this.controller.velocity.x > (float) (this.runSpeed - 1) && this.controller.isGrounded || this.controller.velocity.x < (float) (-this.runSpeed + 1) && this.controller.isGrounded))
+            if ((this.controller.velocity.x > (this.runSpeed - 1) && this.controller.isGrounded || this.controller.velocity.x < (-this.runSpeed + 1) && this.controller.isGrounded))
             {
                 if (!this.audio.isPlaying)
                     this.audio.Play();
@@ -447,7 +447,7 @@ public class playerControls : MonoBehaviour
 
     public virtual System.Collections.IEnumerator ceilingHit()
     {
-        yield return (object) new WaitForSeconds(0.1f);
+        yield return new WaitForSeconds(0.1f);
         this.canCeiling = true;
     }
 
@@ -469,7 +469,7 @@ public class playerControls : MonoBehaviour
         }
         // After the dash, the player stops and left/right are cleared, so a direction must be
         // pressed again to move.
-        yield return (object) new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(0.2f);
         this.isAttacking = false;
         this.goTime = 0;
         this.oldVel = this.controller.velocity;
@@ -493,7 +493,7 @@ public class playerControls : MonoBehaviour
             this.oldVel = this.controller.velocity;
             this.vel = new Vector3(this.origSpeed * 1.3f / (this.underwaterHeight * 0.75f), 8f, 0);
         }
-        yield return (object) new WaitForSeconds(0.15f);
+        yield return new WaitForSeconds(0.15f);
         this.isAttacking = false;
         this.goTime = 0;
         this.oldVel = this.controller.velocity;
@@ -511,7 +511,7 @@ public class playerControls : MonoBehaviour
         // The razor drops straight down at origSpeed * 2.25, which is 31.5 for origSpeed 14, with
         // no sideways motion.
         this.vel = new Vector3(0, -this.origSpeed * 2.25f, 0);
-        yield return (object) new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(0.2f);
         this.usingRazor = false;
         this.isAttacking = false;
         this.goTime = 0;
@@ -667,7 +667,7 @@ public class playerControls : MonoBehaviour
             this.oldVel = this.controller.velocity;
             this.goTime = 0;
             this.vel = new Vector3(0, 0, 0);
-            yield return (object) new WaitForSeconds(0.25f);
+            yield return new WaitForSeconds(0.25f);
             if (!this.isDead)
                 this.canControl = true;
         }
@@ -676,7 +676,7 @@ public class playerControls : MonoBehaviour
     public virtual System.Collections.IEnumerator growUp()
     {
         GameObject gameObject = GameObject.Find("001 - Camera/Gameplay Camera");
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         if (!this.isDead)
             this.canControl = true;
         this.checkDeerStats();
@@ -781,7 +781,7 @@ public class playerControls : MonoBehaviour
         this.canControl = false;
         this.vel = new Vector3(0, 0, 0);
         this.oldVel = new Vector3(0, 0, 0);
-        yield return (object) new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         this.canControl = true;
     }
     
