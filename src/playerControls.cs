@@ -528,16 +528,16 @@ public class playerControls : MonoBehaviour
         if (other.tag == "Enemy" || other.tag == "Friendly" || other.tag == "triggerobject")
             if (this.isAttacking)
             {
-                int num1;
-                num1 = default(int);
+                int damage;
+                damage = default(int);
                 // Damage is 1, or 3 with antlerPower.
                 if (this.antlerPower == 0)
-                    num1 = 1;
+                    damage = 1;
                 else
-                    num1 = 3;
-                other.BroadcastMessage("gotHit", num1, SendMessageOptions.DontRequireReceiver);
+                    damage = 3;
+                other.BroadcastMessage("gotHit", damage, SendMessageOptions.DontRequireReceiver);
                 if (this.usingRazor)
-                    other.BroadcastMessage("razorHit", num1, SendMessageOptions.DontRequireReceiver);
+                    other.BroadcastMessage("razorHit", damage, SendMessageOptions.DontRequireReceiver);
                 if (this.controller.velocity.x > 0 == true)
                     other.BroadcastMessage("hitFromRight", SendMessageOptions.DontRequireReceiver);
                 else
