@@ -550,8 +550,8 @@ public class playerControls : MonoBehaviour
                     this.oldVel = this.controller.velocity;
                     this.goTime = 0.5f;
                 }
-                GameObject gameObject = GameObject.Find("001 - Camera/Gameplay Camera");
-                gameObject.SendMessage("startShaking", 0.25f, SendMessageOptions.DontRequireReceiver);
+                GameObject cam = GameObject.Find("001 - Camera/Gameplay Camera");
+                cam.SendMessage("startShaking", 0.25f, SendMessageOptions.DontRequireReceiver);
             }
         if (other.tag == "Ramp")
             if (this.controller.isGrounded)
@@ -675,7 +675,7 @@ public class playerControls : MonoBehaviour
 
     public virtual System.Collections.IEnumerator growUp()
     {
-        GameObject gameObject = GameObject.Find("001 - Camera/Gameplay Camera");
+        GameObject cam = GameObject.Find("001 - Camera/Gameplay Camera");
         yield return new WaitForSeconds(1f);
         if (!this.isDead)
             this.canControl = true;
