@@ -688,46 +688,46 @@ public class playerControls : MonoBehaviour
     /// </summary>
     public virtual void checkDeerStats()
     {
-        int num = PlayerPrefs.GetInt("deerType");
-        if (num == 0)
+        int deerType = PlayerPrefs.GetInt("deerType");
+        if (deerType == 0)
         {
             // Types 4 and 5 share a powerLimit of 5.
             PlayerPrefs.SetInt("powerLimit", 1);
             this.runSpeed = 11;
             this.jumpHeight = 14;
         }
-        if (num == 1)
+        if (deerType == 1)
         {
             PlayerPrefs.SetInt("powerLimit", 2);
             this.runSpeed = 12.5f;
             this.jumpHeight = 15;
         }
-        if (num == 2)
+        if (deerType == 2)
         {
             PlayerPrefs.SetInt("powerLimit", 3);
             this.runSpeed = 12.5f;
             this.jumpHeight = 16;
         }
-        if (num == 3)
+        if (deerType == 3)
         {
             PlayerPrefs.SetInt("powerLimit", 4);
             this.runSpeed = 14;
             this.jumpHeight = 17.5f;
         }
-        if (num == 4)
+        if (deerType == 4)
         {
             PlayerPrefs.SetInt("powerLimit", 5);
             this.runSpeed = 15;
             this.jumpHeight = 19;
         }
-        if (num == 5)
+        if (deerType == 5)
         {
             PlayerPrefs.SetInt("powerLimit", 5);
             this.runSpeed = 16;
             this.jumpHeight = 20.5f;
         }
         this.origSpeed = this.runSpeed;
-        this.BroadcastMessage("getScale", num, SendMessageOptions.DontRequireReceiver);
+        this.BroadcastMessage("getScale", deerType, SendMessageOptions.DontRequireReceiver);
     }
     
     public virtual void addPower()
