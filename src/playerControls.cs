@@ -57,7 +57,7 @@ public class playerControls : MonoBehaviour
     private float luckCounter;
     private bool isInvisible;
     private float invisibleCounter;
-    private float underwaterHeight;
+    private float waterSlowdown;
     private bool isDead;
     private bool usingController;
     private RaycastHit hit;
@@ -85,7 +85,7 @@ public class playerControls : MonoBehaviour
         this.dir = true;
         this.energy = 10f;
         this.coffeeSpeed = 1f;
-        this.underwaterHeight = 1f;
+        this.waterSlowdown = 1f;
         this.canTeleport = true;
     }
     
@@ -232,19 +232,19 @@ public class playerControls : MonoBehaviour
                     // giving 62.5 / 3.5 ≈ 17.9.
                     if (this.usingLotus)
                         if (this.holdingJump && this.vel.y > 0)
-                            this.vel.y -= this.gravity * 15 / this.underwaterHeight * Time.deltaTime;
+                            this.vel.y -= this.gravity * 15 / this.waterSlowdown * Time.deltaTime;
                         else
-                            this.vel.y -= this.gravity * 30 / this.underwaterHeight * Time.deltaTime;
+                            this.vel.y -= this.gravity * 30 / this.waterSlowdown * Time.deltaTime;
                     else
                         if (this.holdingJump && this.vel.y > 0)
-                            this.vel.y -= this.gravity * 25 / this.underwaterHeight * Time.deltaTime;
+                            this.vel.y -= this.gravity * 25 / this.waterSlowdown * Time.deltaTime;
                         else
-                            this.vel.y -= this.gravity * 50 / this.underwaterHeight * Time.deltaTime;
+                            this.vel.y -= this.gravity * 50 / this.waterSlowdown * Time.deltaTime;
                     // Caps on falling speed: -50 in general, -4 in water or with the feather, -10
                     // with wings, -0.5 in quicksand. A later cap can only tighten an earlier one.
                     if (this.vel.y < -50)
                         this.vel.y = -50;
-                    if (this.underwaterHeight != 1 && this.vel.y < -4)
+                    if (this.waterSlowdown != 1 && this.vel.y < -4)
                         this.vel.y = -4;
                     if (this.usingFeather && this.vel.y < -4)
                         this.vel.y = -4;
@@ -303,7 +303,7 @@ public class playerControls : MonoBehaviour
                             this.oldVel = this.controller.velocity;
                             // Example: runSpeed 14 with coffee (1.5) in water (3.5) gives 14 * 1.5
                             // / 3.5 = 6.
-                            this.vel = new Vector3(-this.runSpeed * this.coffeeSpeed / this.underwaterHeight, this.vel.y, 0);
+                            this.vel = new Vector3(-this.runSpeed * this.coffeeSpeed / this.waterSlowdown, this.vel.y, 0);
                             this.goTime = 0;
                         }
                     }
@@ -316,7 +316,7 @@ public class playerControls : MonoBehaviour
                             this.left = false;
                             this.right = true;
                             this.oldVel = this.controller.velocity;
-                            this.vel = new Vector3(this.runSpeed * this.coffeeSpeed / this.underwaterHeight, this.vel.y, 0);
+                            this.vel = new Vector3(this.runSpeed * this.coffeeSpeed / this.waterSlowdown, this.vel.y, 0);
                             this.goTime = 0;
                         }
                     }
@@ -346,7 +346,7 @@ public class playerControls : MonoBehaviour
                         // or quicksand every press jumps. This branch runs before the ground
                         // check, so a ground jump on the same press re-arms canSecondJump
                         // afterwards.
-                        if (this.canSecondJump && this.jumpPower != 0 || this.underwaterHeight != 1)
+                        if (this.canSecondJump && this.jumpPower != 0 || this.waterSlowdown != 1)
                         {
                             this.jump();
                             this.canSecondJump = false;
@@ -432,7 +432,7 @@ public class playerControls : MonoBehaviour
     public virtual void jump()
     {
         this.soundPlaying = false;
-        this.vel.y = this.jumpHeight / this.underwaterHeight;
+        this.vel.y = this.jumpHeight / this.waterSlowdown;
         this.BroadcastMessage("gotExp", 1, SendMessageOptions.DontRequireReceiver);
         this.audio.PlayOneShot(this.jumpSound);
         UnityEngine.Object.Instantiate(this.dust, this.transform.position - new Vector3(0, 1, 0), Quaternion.Euler(0, 0, 0));
@@ -460,12 +460,12 @@ public class playerControls : MonoBehaviour
             this.oldVel = this.controller.velocity;
             // Example: origSpeed 14 gives 14 * 2.25 / 0.75 = 42 on land, and 14 * 2.25 / 2.625 =
             // 12 in water.
-            this.vel = new Vector3(-this.origSpeed * 2.25f / (this.underwaterHeight * 0.75f), this.vel.y, 0);
+            this.vel = new Vector3(-this.origSpeed * 2.25f / (this.waterSlowdown * 0.75f), this.vel.y, 0);
         }
         if (this.right)
         {
             this.oldVel = this.controller.velocity;
-            this.vel = new Vector3(this.origSpeed * 2.25f / (this.underwaterHeight * 0.75f), this.vel.y, 0);
+            this.vel = new Vector3(this.origSpeed * 2.25f / (this.waterSlowdown * 0.75f), this.vel.y, 0);
         }
         // After the dash, the player stops and left/right are cleared, so a direction must be
         // pressed again to move.
@@ -486,12 +486,12 @@ public class playerControls : MonoBehaviour
         {
             this.oldVel = this.controller.velocity;
             // Example: origSpeed 14 gives about 24.3 sideways, with a small upward hop of 8.
-            this.vel = new Vector3(-this.origSpeed * 1.3f / (this.underwaterHeight * 0.75f), 8f, 0);
+            this.vel = new Vector3(-this.origSpeed * 1.3f / (this.waterSlowdown * 0.75f), 8f, 0);
         }
         if (this.right)
         {
             this.oldVel = this.controller.velocity;
-            this.vel = new Vector3(this.origSpeed * 1.3f / (this.underwaterHeight * 0.75f), 8f, 0);
+            this.vel = new Vector3(this.origSpeed * 1.3f / (this.waterSlowdown * 0.75f), 8f, 0);
         }
         yield return new WaitForSeconds(0.15f);
         this.isAttacking = false;
@@ -564,14 +564,14 @@ public class playerControls : MonoBehaviour
         // cut to 1/8 on entry and multiplied by 3.5 on exit.
         if (other.name == "underwater")
         {
-            this.underwaterHeight = 3.5f;
+            this.waterSlowdown = 3.5f;
             this.vel.y = this.vel.y * 0.125f;
             this.checkWaterSpeed();
         }
         if (other.tag == "quicksand")
         {
             MonoBehaviour.print("hit quicksand");
-            this.underwaterHeight = 3.5f;
+            this.waterSlowdown = 3.5f;
             this.vel.y = this.vel.y * 0.125f;
             this.checkWaterSpeed();
             this.inQuickSand = true;
@@ -590,13 +590,13 @@ public class playerControls : MonoBehaviour
             this.onRamp = false;
         if (other.name == "underwater")
         {
-            this.underwaterHeight = 1f;
+            this.waterSlowdown = 1f;
             this.vel.y = this.vel.y * 3.5f;
             this.checkWaterSpeed();
         }
         if (other.tag == "quicksand")
         {
-            this.underwaterHeight = 1f;
+            this.waterSlowdown = 1f;
             this.vel.y = this.vel.y * 3.5f;
             this.checkWaterSpeed();
             this.inQuickSand = false;
@@ -611,12 +611,12 @@ public class playerControls : MonoBehaviour
         if (this.left)
         {
             this.oldVel = this.controller.velocity;
-            this.vel = new Vector3(-this.origSpeed / this.underwaterHeight, this.vel.y, 0);
+            this.vel = new Vector3(-this.origSpeed / this.waterSlowdown, this.vel.y, 0);
         }
         if (this.right)
         {
             this.oldVel = this.controller.velocity;
-            this.vel = new Vector3(this.origSpeed / this.underwaterHeight, this.vel.y, 0);
+            this.vel = new Vector3(this.origSpeed / this.waterSlowdown, this.vel.y, 0);
         }
     }
     
